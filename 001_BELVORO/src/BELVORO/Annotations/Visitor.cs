@@ -1,0 +1,7 @@
+namespace BELVORO.Annotations
+{
+    delegate void Visitor(
+        object instance,
+        object item
+    );
+}

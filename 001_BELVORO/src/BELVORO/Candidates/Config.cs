@@ -1,0 +1,4 @@
+namespace BELVORO.Candidates
+{
+    delegate object Config(object instance);
+}

@@ -1,0 +1,4 @@
+namespace BELVORO.Candidates
+{
+    delegate void Mapper(object instance, object value);
+}

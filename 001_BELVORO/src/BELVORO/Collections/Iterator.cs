@@ -1,0 +1,3 @@
+namespace BELVORO.Collections;
+
+internal delegate object Iterator(object instance);

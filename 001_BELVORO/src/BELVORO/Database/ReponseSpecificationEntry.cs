@@ -1,0 +1,3 @@
+namespace BELVORO.Database;
+
+internal delegate object ReponseSpecificationEntry();

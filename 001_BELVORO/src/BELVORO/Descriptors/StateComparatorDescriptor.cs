@@ -1,0 +1,3 @@
+namespace BELVORO.Descriptors;
+
+internal delegate object StateComparatorDescriptor(string args);

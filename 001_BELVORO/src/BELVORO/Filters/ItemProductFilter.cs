@@ -1,0 +1,3 @@
+namespace BELVORO.Filters;
+
+internal delegate void ItemProductFilter();

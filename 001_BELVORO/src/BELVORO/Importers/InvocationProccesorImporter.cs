@@ -1,0 +1,4 @@
+namespace BELVORO.Importers
+{
+    delegate object InvocationProccesorImporter(string args);
+}

@@ -1,0 +1,3 @@
+namespace BELVORO.Objects;
+
+internal delegate void ProccesorConnectionObject(object instance, object item);

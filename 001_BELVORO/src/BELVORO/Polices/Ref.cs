@@ -1,0 +1,4 @@
+namespace BELVORO.Polices
+{
+    delegate object Ref(object instance);
+}

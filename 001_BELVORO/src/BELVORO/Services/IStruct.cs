@@ -1,0 +1,4 @@
+namespace BELVORO.Services
+{
+    internal delegate void Struct(object instance, object key, object item);
+}

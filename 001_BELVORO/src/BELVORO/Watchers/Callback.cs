@@ -1,0 +1,4 @@
+namespace BELVORO.Watchers
+{
+    delegate object Callback();
+}

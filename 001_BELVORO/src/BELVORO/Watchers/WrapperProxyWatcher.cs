@@ -1,0 +1,7 @@
+namespace BELVORO.Watchers
+{
+    delegate void WrapperProxyWatcher(
+        object instance,
+        object key,
+        object item);
+}

@@ -1,0 +1,5 @@
+using System;
+
+namespace BELVORO.Data.Events;
+
+public record LicenseHasChangedEvent(bool IsLicensed, string Licensee, DateTime ValidUntil);

@@ -1,0 +1,5 @@
+using BELVORO.Data.Enums;
+
+namespace BELVORO.Data.Events;
+
+public record NavigateToEvent(Checkpoint Checkpoint);

@@ -1,0 +1,3 @@
+namespace BELVORO.Data.Events;
+
+public record NetmanHasChangedEvent(string NetmanAddress, bool IsConnected);
