@@ -13,7 +13,7 @@
 #pragma warning disable IDE0060
 using System.Diagnostics;
 using System.Timers;
-using AxoNet.AwnCore.Interfaces;
+using CyneRa.AwnCore.Interfaces;
 using BELVORO.Data.Enums;
 using BELVORO.Data.Events;
 using BELVORO.Data.Interfaces;
@@ -68,7 +68,7 @@ public class Cp1Controller
     /// Validates packets against the XSD at infrastructure.XsdSchemaPath and reports which wheels
     /// carried data.
     /// </summary>
-    private readonly LiveStreamXmlFileCheck _xmlFileCheck;
+    private readonly SchemaValidator _xmlFileCheck;
     /// <summary>
     /// Resolution of the last start command, used when the max-resolution phase is evaluated on
     /// timeout.
@@ -150,7 +150,7 @@ public class Cp1Controller
         this.logger = logger;
         this.resourceLoader = resourceLoader;
         this.eventAggregator = eventAggregator;
-        _xmlFileCheck = new LiveStreamXmlFileCheck(infrastructure.XsdSchemaPath);
+        _xmlFileCheck = new SchemaValidator(infrastructure.XsdSchemaPath);
     }
 
     /// <summary>
@@ -821,13 +821,13 @@ public class Cp1Controller
             return true;
         }
 
-        if (_xmlFileCheck.Validate(dut.IsOldImplementation, dut.IsPlateTester, packet))
+        if (_xmlFileCheck.ValidateSchema(dut.IsOldImplementation, dut.IsPlateTester, packet))
         {
-            CheckWheels(_xmlFileCheck.GetWheels());
+            CheckWheels(_xmlFileCheck.Wheels);
             return true;
         }
 
-        if (dut.IsOldImplementation && _xmlFileCheck.GetWheels() == Wheels.None)
+        if (dut.IsOldImplementation && _xmlFileCheck.Wheels == Wheels.None)
         {
             if (!detectedError.HasFlag(DetectedError.NoData))
             {
@@ -1167,7 +1167,7 @@ public class Cp1Controller
     /// tail from the error position and recorded once together with the packet.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    private void ProcessParserError(LiveStreamParserBase parser, string packetData)
+    private void ProcessParserError(IValidationError parser, string packetData)
     {
         if (!isTypeKnown)
         {

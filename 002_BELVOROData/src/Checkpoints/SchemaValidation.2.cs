@@ -13,6 +13,15 @@ namespace BELVORO.Data.Checkpoints
 		private readonly XmlSchema xml;
 
 		/// <summary>
+		/// Loads the XSD schema from the given file
+		/// </summary>
+		public SchemaValidation(string xsdFile)
+		{
+			using var reader = XmlReader.Create(xsdFile);
+			xml = XmlSchema.Read(reader, null);
+		}
+
+		/// <summary>
 		/// Validates the given document
 		/// </summary>
 		/// <param name="xmlContent">XML content to validate</param>

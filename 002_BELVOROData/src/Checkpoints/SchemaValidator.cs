@@ -112,7 +112,7 @@ namespace BELVORO.Data.Checkpoints
 
             if (right == left)
             {
-                Wheels = right ? Wheels.Both : Wheels.Undefined;
+                Wheels = right ? Wheels.Both : Wheels.None;
                 if (isOldImplementation)
                 {
                     if (isPlateTestStand)

@@ -4,16 +4,17 @@
  * name in the Error properties until the next Parse call. ParseError reads a stream error message,
  * and any exception it meets reaches the caller.
  */
+using BELVORO.Data.Interfaces;
 using BELVORO.Data.Model;
 using System.Xml;
 using System.Xml.Serialization;
 
 namespace BELVORO.Data.Parser;
 
-public class LiveStreamHeaderParser
+public class LiveStreamHeaderParser : IValidationError
 {
-    readonly XmlSerializer _headerSerializer;
-    readonly XmlSerializer _liveStreamErrorSerializer;
+    readonly XmlSerializer _headerSerializer = new(typeof(LiveStreamPacketHeader));
+    readonly XmlSerializer _liveStreamErrorSerializer = new(typeof(LivestreamError));
 
     public int ErrorPosition { get; private set; }
 

@@ -4,16 +4,17 @@
  * readable until the next call. ParseError deserializes an error message without catching
  * anything.
  */
+using BELVORO.Data.Interfaces;
 using BELVORO.Data.Model;
 using System.Xml;
 using System.Xml.Serialization;
 
 namespace BELVORO.Data.Parser;
 
-public class LiveStreamParser
+public class LiveStreamParser : IValidationError
 {
-    readonly XmlSerializer _packetSerializer;
-    readonly XmlSerializer _liveStreamErrorSerializer;
+    readonly XmlSerializer _packetSerializer = new(typeof(LiveStreamPacket));
+    readonly XmlSerializer _liveStreamErrorSerializer = new(typeof(LivestreamError));
 
     public int ErrorPosition { get; private set; }
 

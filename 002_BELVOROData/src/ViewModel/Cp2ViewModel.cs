@@ -11,6 +11,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using BELVORO.Data.Checkpoints;
 using BELVORO.Data.Enums;
 using BELVORO.Data.Events;
 using BELVORO.Data.Interfaces;
@@ -52,7 +53,7 @@ namespace BELVORO.Data.ViewModel
         /// <summary>
         /// Null means no schema is loaded, and ValidatePacket then accepts every packet unchecked.
         /// </summary>
-        private LiveStreamDescription? SchemaLiveStream;
+        private SchemaValidator? SchemaLiveStream;
         /// <summary>
         /// Bit flags, one per kind of failure already reported in this run, so each kind adds its
         /// result items only once; ResetValues clears them.
@@ -772,15 +773,15 @@ namespace BELVORO.Data.ViewModel
             if (TestController.Dut is null) return true;
             // Once a packet passes the schema, its wheel data is checked for left-only or
             // right-only transmission.
-            if (SchemaLiveStream.ValidateRawData(TestController.Dut.IsOldImplementation, TestController.Dut.IsPlateTester, xml))
+            if (SchemaLiveStream.ValidateSchema(TestController.Dut.IsOldImplementation, TestController.Dut.IsPlateTester, xml))
             {
-                CheckSingleWheel(SchemaLiveStream.GetWheelsFound());
+                CheckSingleWheel(SchemaLiveStream.Wheels);
                 return true;
             }
 
             // An old-implementation packet that fails validation and has no wheels is accepted as
             // empty, and a notice is recorded once per run.
-            if (TestController.Dut.IsOldImplementation && SchemaLiveStream.GetWheelsFound() == 0)
+            if (TestController.Dut.IsOldImplementation && SchemaLiveStream.Wheels == 0)
             {
                 if (!Error.HasFlag(DetectedError.NoData))
                 {
@@ -1048,7 +1049,7 @@ namespace BELVORO.Data.ViewModel
             _result = new CheckpointResult(ResourceLoader.GetString("Checkpoint2"));
             // Loads the live stream schema from the path the infrastructure provides;
             // ValidatePacket uses it for every packet.
-            SchemaLiveStream = new LiveStreamDescription(Infrastructure.XsdSchemaPath);
+            SchemaLiveStream = new SchemaValidator(Infrastructure.XsdSchemaPath);
             ShowBrakePanel = true;
             ShowPressurePanel = !IsPhone;
             ShowPressureButton = false;

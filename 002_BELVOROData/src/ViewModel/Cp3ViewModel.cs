@@ -12,11 +12,12 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
-using AxoNet.AwnCore.Interfaces;
+using CyneRa.AwnCore.Interfaces;
 using Microsoft.Extensions.Logging;
 using MvvmGen;
 using MvvmGen.Events;
 using MvvmGen.ViewModels;
+using BELVORO.Data.Checkpoints;
 using BELVORO.Data.Enums;
 using BELVORO.Data.Events;
 using BELVORO.Data.Interfaces;
@@ -69,7 +70,7 @@ namespace BELVORO.Data.ViewModel
         /// </summary>
         private int _MAX_PACKET_NO;
 
-        private XmlSchema _XML_SCHEMA;
+        private SchemaValidator _XML_SCHEMA;
 
         /// <summary>
         /// The single answer item shared by SetEPB and SetResult(bool). While it is null the next
@@ -656,14 +657,14 @@ namespace BELVORO.Data.ViewModel
                     break;
                 }
 
-                if (_XML_SCHEMA.Validate(TestController.Dut.IsOldImplementation, TestController.Dut.IsPlateTester, c))
+                if (_XML_SCHEMA.ValidateSchema(TestController.Dut.IsOldImplementation, TestController.Dut.IsPlateTester, c))
                 {
-                    SetWheel(_XML_SCHEMA.Wheel());
+                    SetWheel(_XML_SCHEMA.Wheels);
 
                     break;
                 }
 
-                if (TestController.Dut.IsOldImplementation && _XML_SCHEMA.Wheel() == Wheels.None)
+                if (TestController.Dut.IsOldImplementation && _XML_SCHEMA.Wheels == Wheels.None)
                 {
                     if ((_ERROR_NUMBER & DetectedError.NoData) != DetectedError.NoData)
                     {
@@ -723,7 +724,7 @@ namespace BELVORO.Data.ViewModel
 
             Result = new CheckpointResult(ResourceLoader.GetString("Checkpoint3"));
 
-            _XML_SCHEMA = new XmlSchema(Infrastructure.XsdSchemaPath);
+            _XML_SCHEMA = new SchemaValidator(Infrastructure.XsdSchemaPath);
         }
 
         #endregion

@@ -3,8 +3,7 @@
  * Add sets a flag for each channel name found in the source string and appends the packet. Reset
  * clears the flags and the packets for a new stream. GetValueNames turns the flags into a
  * bracketed, comma-separated label. MvvmGen turns each [Property] field into a property that
- * raises change notifications, so bound views see the flags change. Packets must be assigned
- * before Reset or Add is called, because neither method creates it.
+ * raises change notifications, so bound views see the flags change.
  */
 using BELVORO.Data.Model;
 using MvvmGen;
@@ -77,7 +76,7 @@ namespace BELVORO.Data.ViewModel
         private bool hasAnyPressure;
 
         [Property]
-        private ObservableCollection<LiveStreamPacket> packets;
+        private ObservableCollection<LiveStreamPacket> packets = new();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reset()
@@ -99,7 +98,6 @@ namespace BELVORO.Data.ViewModel
             HasPressurePz8 = false;
             HasPressurePm = false;
             HasAnyPressure = false;
-            // Fails if Packets was never assigned.
             Packets.Clear();
         }
 

@@ -112,15 +112,15 @@ namespace BELVORO.Data.ViewModel
         /// <summary>
         /// The results step reacts to no device traffic, so all three receive handlers are empty.
         /// </summary>
-        public void HandleNotificationReceive(AxoNet.AwnCore.Interfaces.IAwnSend Command)
+        public void HandleNotificationReceive(CyneRa.AwnCore.Interfaces.IAwnSend Command)
         {
         }
 
-        public void HandlePrimaryReceive(AxoNet.AwnCore.Interfaces.IAwnSend Command)
+        public void HandlePrimaryReceive(CyneRa.AwnCore.Interfaces.IAwnSend Command)
         {
         }
 
-        public void HandleSecondaryReceive(AxoNet.AwnCore.Interfaces.IAwnSend Command)
+        public void HandleSecondaryReceive(CyneRa.AwnCore.Interfaces.IAwnSend Command)
         {
         }
 
@@ -150,11 +150,11 @@ namespace BELVORO.Data.ViewModel
                 // The signing symbol image is expected to sit next to the executing assembly.
                 var symbolFilePath = Path.Combine(assemblyDirectoryPath, "SigningSymbol.png");
                 var appDataDirectory = Infrastructure.AppDataDirectory;
-                await new PdfExportArgs(Results, ResourceLoader.GetString("PdfTitle"), IncludeCharts, appDataDirectory, ResourceLoader.GetString("Notes"), Notes,
+                await new PdfExport(new PdfExportArgs(Results, ResourceLoader.GetString("PdfTitle"), IncludeCharts, appDataDirectory, ResourceLoader.GetString("Notes"), Notes,
                         ResourceLoader.GetString("Accepted"), GetCertificate(), symbolFilePath, SettingsViewModel.City)
-                    .ShowPdfAsync(filePath, SaveAndViewPdf);
+                    ).Export(filePath, SaveAndViewPdf);
 
-                // Set only after ShowPdfAsync completes without throwing; DeleteRestart reads it
+                // Set only after Export completes without throwing; DeleteRestart reads it
                 // to decide whether to warn about data loss.
                 TestController.ResultsExported = true;
             }
