@@ -1,7 +1,8 @@
 /*
  * The user's settings, kept as camelCase JSON in settings.json: the auditor's profile, language
  * and mode, the licence state seen at the last check, the database version and the window
- * placement. The DI container holds one instance; Update copies a file's values into it.
+ * placement, and the DLoc under which the validator's links register with NETMAN. The DI
+ * container holds one instance; Update copies a file's values into it.
  */
 using BELVORO.Data.Enums;
 
@@ -26,6 +27,7 @@ namespace BELVORO.Data.Model
         public string Licensee { get; set; } = string.Empty;
         public DateTime LicenseValidUntil { get; set; }
         public string CertificateThumbprint { get; set; } = string.Empty;
+        public string DLoc { get; set; } = "LSV";
         public string LsVersion { get; set; } = typeof(Settings).Assembly.GetName().Version?.ToString(3) ?? string.Empty;
         public int DatabaseVersion { get; set; }
         public string DatabaseCreated { get; set; } = string.Empty;
