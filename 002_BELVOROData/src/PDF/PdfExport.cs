@@ -301,7 +301,7 @@ namespace BELVORO.Data.PDF
                 notesHeight += HeightHeaderText;
             }
 
-            return notesHeight + HeightHeaderText;
+            return notesHeight + HeightStandardText;
         }
 
         private int CalculatePageHeight(ref float currentPageHeight, int currentPageCount, float newHeight)
@@ -366,6 +366,10 @@ namespace BELVORO.Data.PDF
 
             if (args.SigningCertificate != null)
             {
+                if (m_OffsetY + HeightSignature + MarginY > m_PageHeight)
+                {
+                    CreateNewPageGraphics();
+                }
                 AddDigitalSignatureToLastPage(args);
             }
         }
@@ -407,7 +411,7 @@ namespace BELVORO.Data.PDF
                 requiredPages = CalculatePageHeight(ref currentPageHeight, requiredPages, resultHeight);
             }
 
-            var notesHeight = CalculateNotesHeight();
+            var notesHeight = m_Notes.Length > 0 ? CalculateNotesHeight() : 0f;
             requiredPages = CalculatePageHeight(ref currentPageHeight, requiredPages, notesHeight);
 
             var chartsHeight = args.IncludeCharts ? CalculateChartsHeight(args.ChartsFolder) : 0f;
