@@ -43,3 +43,17 @@ public class TempInfrastructure : IInfrastructure
     public string LocalNetmanVersion => string.Empty;
     public void OpenLogFolder() { }
 }
+
+/// <summary>
+/// Keeps the PDF the program would write and open.
+/// </summary>
+public class SavedPdf : ISaveAndViewPdf
+{
+    public MemoryStream? Pdf { get; private set; }
+
+    public Task SaveAndView(string filename, string resultFilename, MemoryStream stream)
+    {
+        Pdf = stream;
+        return Task.CompletedTask;
+    }
+}

@@ -56,6 +56,28 @@ namespace BELVORO
 		/// </summary>
 		private MainWindow?                                                                                          main;
 
+		public App()
+		{
+			this.InitializeComponent();
+			this.ConfigureServices();
+			this.UnhandledException += this.App_UnhandledException;
+			this._resourceLoader = new ResourceLoader();
+			Loader = this._resourceLoader;
+		}
+
+		/// <summary>
+		/// The resource loader of the running App, for view models that look up texts themselves.
+		/// </summary>
+		public static ResourceLoader? Loader { get; private set; }
+
+		/// <summary>
+		/// Resolves a service from the container that ConfigureServices built; null if it is not registered.
+		/// </summary>
+		public static T GetService<T>() where T : class
+		{
+			return ServiceProvider!.GetService<T>()!;
+		}
+
 		/// <summary>
 		///     Invoked when the application is launched.
 		/// </summary>

@@ -21,7 +21,6 @@ using MvvmGen.Events;
 
 using BELVORO.Data.Enums;
 using BELVORO.Data.Events;
-using BELVORO.Data.Helpers;
 using BELVORO.Data.ViewModel;
 using BELVORO.Pages;
 
@@ -180,17 +179,17 @@ public sealed partial class MainWindow : Window, IEventSubscriber<LicenseHasChan
 
     readonly List<(string navItemTag, Type PageType, Checkpoint checkpoint)> m_Checkpoints =
     [
-        ("CP0"         , typeof(Customer)    , Checkpoint.CP0)
-      , ("CP1"         , typeof(Checkpoint1) , Checkpoint.CP1)
-      , ("CP2"         , typeof(Checkpoint2) , Checkpoint.CP2)
-      , ("CP3"         , typeof(Checkpoint3) , Checkpoint.CP3)
-      , ("CP4"         , typeof(Checkpoint4) , Checkpoint.CP4)
-      , ("CP5"         , typeof(Checkpoint5) , Checkpoint.CP5)
-      , ("CP6"         , typeof(Checkpoint6) , Checkpoint.CP6)
-      , ("CP7"         , typeof(Checkpoint7) , Checkpoint.CP7)
-      , ("CP8"         , typeof(Checkpoint8) , Checkpoint.CP8)
-      , ("TotalResults", typeof(ResultsPage) , Checkpoint.Total)
-      , ("NETMAN"      , typeof(NetmanPage)  , Checkpoint.Netman)
+        ("CP0"         , typeof(Customer)    , Checkpoint.Customer0)
+      , ("CP1"         , typeof(Checkpoint1) , Checkpoint.ConstitutionAndProtocol1)
+      , ("CP2"         , typeof(Checkpoint2) , Checkpoint.Plausibility2)
+      , ("CP3"         , typeof(Checkpoint3) , Checkpoint.PlausibilityPlateTestStand3)
+      , ("CP4"         , typeof(Checkpoint4) , Checkpoint.ConnectionEstablishment4)
+      , ("CP5"         , typeof(Checkpoint5) , Checkpoint.ConnectionBreak5)
+      , ("CP6"         , typeof(Checkpoint6) , Checkpoint.RouterChange6)
+      , ("CP7"         , typeof(Checkpoint7) , Checkpoint.NetmanChange7)
+      , ("CP8"         , typeof(Checkpoint8) , Checkpoint.ConnectionTest8)
+      , ("TotalResults", typeof(ResultsPage) , Checkpoint.Result9)
+      , ("NETMAN"      , typeof(NetmanPage)  , Checkpoint.NETMAN10)
     ];
 
     #region EventHandlers

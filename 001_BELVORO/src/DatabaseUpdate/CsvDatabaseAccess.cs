@@ -19,9 +19,9 @@ namespace DatabaseUpdate
     {
         /// <summary>
         /// Holds both the parsed rows (ResultSet) and the parse failures (Errors) from the last
-        /// load.
+        /// load; empty until a load gets that far, so Get and Errors answer before it.
         /// </summary>
-        private FluentCsv.CsvParser.Results.ArrayCsvResult<DatabaseItem>? _databaseItems;
+        private FluentCsv.CsvParser.Results.ArrayCsvResult<DatabaseItem> _databaseItems = new(null);
 
         public bool LoadDataFromFile(string csvFile)
         {

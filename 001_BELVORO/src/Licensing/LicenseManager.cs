@@ -152,12 +152,12 @@ namespace Licensing
                         result = _qlmWrapper.ValidateLicense(activationKey, _qlmWrapper.GetLicenseBinding(), Environment.MachineName, ref needsActivation, ref message);
                         _logger.LogDebug("ValidateLicense 2 activationKey={ActivationKey}, result={Result}, needsActivation={NeedsActivation}, message={Message}", activationKey, result, needsActivation, message);
 
-                        // The success message and the Success result are set even if this second
+                        // The success message and the Ok result are set even if this second
                         // validation fails; UpdateLicenseState(result) then decides the state from
                         // it.
                         _lastMessage = _resourceLoader.GetString("LicenseActivationSuccess");
 
-                        _lastActionResult = LicenseActionResult.Success;
+                        _lastActionResult = LicenseActionResult.Ok;
 
                         UpdateLicenseState(result);
                     }
@@ -166,20 +166,20 @@ namespace Licensing
                         UpdateLicenseState(false);
 
                         // This overrides any TempDisabled or Invalid state that UpdateLicenseState
-                        // just derived, so a failed activation always leaves the state None.
-                        _licenseState = LicenseState.None;
+                        // just derived, so a failed activation always leaves the state NotLicensed.
+                        _licenseState = LicenseState.NotLicensed;
 
-                        // A missing connection gives the result Unknown with a localized text,
-                        // while a rejected key gives LicenseInvalid with the client's own message.
+                        // A missing connection gives the result InternetRequired with a localized text,
+                        // while a rejected key gives ActivationKeyInvalid with the client's own message.
                         if (internetRequired)
                         {
                             _lastMessage = _resourceLoader.GetString("InternetRequired");
-                            _lastActionResult = LicenseActionResult.Unknown;
+                            _lastActionResult = LicenseActionResult.InternetRequired;
                         }
                         else
                         {
                             _lastMessage = message;
-                            _lastActionResult = LicenseActionResult.LicenseInvalid;
+                            _lastActionResult = LicenseActionResult.ActivationKeyInvalid;
                         }
                     }
                 }
@@ -219,18 +219,18 @@ namespace Licensing
                 if (internetRequired)
                 {
                     _lastMessage = _resourceLoader.GetString("InternetRequired");
-                    _lastActionResult = LicenseActionResult.Unknown;
+                    _lastActionResult = LicenseActionResult.InternetRequired;
                     // don't change license state
                 }
                 else
                 {
-                    // On success only the state goes to None; ValidUntil and Licensee keep their
+                    // On success only the state goes to NotLicensed; ValidUntil and Licensee keep their
                     // old values.
                     _lastMessage = _resourceLoader.GetString("LicenseDeactivationSuccess");
 
-                    _lastActionResult = LicenseActionResult.Success;
+                    _lastActionResult = LicenseActionResult.Ok;
 
-                    _licenseState = LicenseState.None;
+                    _licenseState = LicenseState.NotLicensed;
                 }
             });
         }
@@ -248,6 +248,7 @@ namespace Licensing
                     isLicensed = _qlmWrapper.ValidateLicenseAtStartup(default(QlmLicenseLib.ELicenseBinding), ref needsActivation, ref message);
                 }).ConfigureAwait(false);
                 UpdateLicenseState(isLicensed);
+                _lastMessage = message;
             }
             catch (System.Exception e)
             {
@@ -259,17 +260,17 @@ namespace Licensing
 
         /// <summary>
         /// Validation and activation both use this to turn a yes/no answer into a LicenseState. It
-        /// always sets LastActionResult to Success, so callers that need another result must set it
+        /// always sets LastActionResult to Ok, so callers that need another result must set it
         /// afterwards.
         /// </summary>
         private void UpdateLicenseState(bool isLicensed)
         {
             if (isLicensed)
             {
-                _licenseState = _qlmWrapper.IsTrial() ? LicenseState.ActiveTrial : LicenseState.Active;
+                _licenseState = _qlmWrapper.IsTrial() ? LicenseState.Subscription : LicenseState.Permanent;
                 // A non-trial licence reports DateTime.MaxValue as its expiry.
                 _validUntil = _qlmWrapper.IsTrial() ? _qlmWrapper.GetValidUntil() : DateTime.MaxValue;
-                _lastActionResult = LicenseActionResult.Success;
+                _lastActionResult = LicenseActionResult.Ok;
                 // The null-forgiving operator assumes the client has a licensee once the licence
                 // is valid.
                 _licensee = _qlmWrapper.Licensee!;
@@ -278,7 +279,7 @@ namespace Licensing
             else
             {
                 _isBgMode = false;
-                _lastActionResult = LicenseActionResult.Success;
+                _lastActionResult = LicenseActionResult.Ok;
                 // TempDisabled is checked before Invalid, and neither of these branches clears
                 // ValidUntil or Licensee or resets the client's licence.
                 if (_qlmWrapper.IsTempDisabled())
@@ -293,7 +294,7 @@ namespace Licensing
                 {
                     // Only this branch clears the expiry and resets the client's licence; Licensee
                     // is never cleared anywhere.
-                    _licenseState = LicenseState.None;
+                    _licenseState = LicenseState.NotLicensed;
                     _validUntil = DateTime.MinValue;
                     _qlmWrapper.ResetLicense();
                 }

@@ -20,4 +20,6 @@ public enum LicenseState
     Subscription,
     Expired,
     WrongVersion,
+    Invalid,
+    TempDisabled,
 }

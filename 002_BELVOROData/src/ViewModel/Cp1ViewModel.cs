@@ -328,10 +328,11 @@ namespace BELVORO.Data.ViewModel
             }
 
             // In assessing-body mode the production date cannot be chosen, so the current year is
-            // used.
+            // used, and an unset month becomes 1 as in ProductionDateChanged.
             if (TestController.Dut is not null && IsBgMode)
             {
                 TestController.Dut.ProductionYear = DateTime.Now.Year;
+                TestController.Dut.ProductionMonth = TestController.Dut.ProductionMonth > 0 ? TestController.Dut.ProductionMonth : 1;
             }
 
             // Whether the test can start depends on DUT fields that this event announces, so the

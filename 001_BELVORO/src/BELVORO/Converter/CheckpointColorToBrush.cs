@@ -37,8 +37,8 @@ public sealed class CheckpointColorToBrush
 
     public Object ConvertBack(Object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
     {
-        // Conversion is one-way: whatever comes back, the result is None.
-        return CheckpointColor.None;
+        // Conversion is one-way: whatever comes back, the result is Default.
+        return CheckpointColor.Default;
     }
 
     public Object Convert(Object value, Type targetType, Object parameter, String? language)

@@ -8,4 +8,10 @@ namespace BELVORO.Dialogs;
 public sealed partial class ActivationDialog : ContentDialog {
     private readonly ActivationDialogViewModel viewModel;
     public ActivationDialogViewModel ViewModel => viewModel;
+
+    public ActivationDialog()
+    {
+        viewModel = App.GetService<ActivationDialogViewModel>();
+        InitializeComponent();
+    }
 }

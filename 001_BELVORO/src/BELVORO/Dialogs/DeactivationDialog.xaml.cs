@@ -8,6 +8,12 @@ namespace BELVORO.Dialogs
     {
         private readonly global::BELVORO.ViewModel.DeactivationDialogViewModel viewModel;
 
+        public DeactivationDialog()
+        {
+            viewModel = App.GetService<global::BELVORO.ViewModel.DeactivationDialogViewModel>();
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Accesses the viewModel for the current page.
         /// </summary>

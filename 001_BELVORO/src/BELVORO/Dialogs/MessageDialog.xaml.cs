@@ -7,6 +7,11 @@ namespace BELVORO.Dialogs;
 public sealed partial class MessageDialog : ContentDialog {
   private readonly UIElement _rootElement;
 
+  public MessageDialog(UIElement rootElement) {
+    this.InitializeComponent();
+    this._rootElement = rootElement;
+  }
+
   [MethodImpl(MethodImplOptions.NoInlining)]
   public async Task ShowMessage(string title, string message) {
     this.Title = title;

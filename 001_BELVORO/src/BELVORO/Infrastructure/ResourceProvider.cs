@@ -9,7 +9,7 @@ namespace BELVORO.Infrastructure;
 
 public class ResourceProvider : IResourceLoader
 {
-    private readonly ResourceLoader _resourceLoader;
+    private readonly ResourceLoader _resourceLoader = new();
 
     public string GetString(string resourceName)
     {

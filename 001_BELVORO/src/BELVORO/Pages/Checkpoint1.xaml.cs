@@ -3,7 +3,6 @@
  * bindings, and calls Detach on it whenever navigation leaves the page.
  */
 using BELVORO.Data.ViewModel;
-using BELVORO.Services;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
@@ -16,6 +15,17 @@ public sealed partial class Checkpoint1 : Page
     // create view model (data bindings are defined in Checkpoint1.xaml)
     private readonly Cp1ViewModel viewModel = App.GetService<Cp1ViewModel>();
     public Cp1ViewModel ViewModel => viewModel;
+
+    public Checkpoint1()
+    {
+        InitializeComponent();
+    }
+
+    protected override void OnNavigatedTo(NavigationEventArgs e)
+    {
+        base.OnNavigatedTo(e);
+        ViewModel?.Attach();
+    }
 
     protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
     {

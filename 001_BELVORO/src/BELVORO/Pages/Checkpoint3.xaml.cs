@@ -25,6 +25,18 @@ public sealed partial class Checkpoint3 : Page
 
     public Cp3ViewModel ViewModel => viewModel;
 
+    public Checkpoint3()
+    {
+        viewModel = App.GetService<Cp3ViewModel>();
+        InitializeComponent();
+    }
+
+    protected override void OnNavigatedTo(NavigationEventArgs e)
+    {
+        base.OnNavigatedTo(e);
+        ViewModel?.Attach();
+    }
+
     protected async override void OnNavigatingFrom(NavigatingCancelEventArgs e)
     {
         if (ViewModel != null)

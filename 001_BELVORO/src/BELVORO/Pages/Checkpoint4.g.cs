@@ -7,6 +7,12 @@ namespace BELVORO.Pages
     {
         private readonly global::BELVORO.ViewModel.Cp4ViewModel viewModel;
 
+        public Checkpoint4()
+        {
+            viewModel = App.GetService<global::BELVORO.ViewModel.Cp4ViewModel>();
+            InitializeComponent();
+        }
+
         /// <summary>
         /// ViewModel
         /// </summary>
@@ -16,6 +22,12 @@ namespace BELVORO.Pages
             {
                 return this.viewModel;
             }
+        }
+
+        protected override void OnNavigatedTo(global::Microsoft.UI.Xaml.Navigation.NavigationEventArgs e)
+        {
+            base.OnNavigatedTo(e);
+            ViewModel?.Attach();
         }
 
         protected override void OnNavigatingFrom(global::Microsoft.UI.Xaml.Navigation.NavigatingCancelEventArgs e)

@@ -11,6 +11,12 @@ namespace BELVORO.Pages
     {
         readonly Cp5ViewModel viewModel;
 
+        public Checkpoint5()
+        {
+            viewModel = App.GetService<Cp5ViewModel>();
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Gets the view-model.
         /// </summary>
@@ -20,6 +26,12 @@ namespace BELVORO.Pages
         }
 
         /// <inheritdoc />
+        protected override void OnNavigatedTo(NavigationEventArgs e)
+        {
+            base.OnNavigatedTo(e);
+            ViewModel?.Attach();
+        }
+
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
         {

@@ -9,6 +9,18 @@ namespace BELVORO.Pages
         private readonly Cp8ViewModel viewModel;
         public Cp8ViewModel ViewModel => viewModel;
 
+        public Checkpoint8()
+        {
+            viewModel = App.GetService<Cp8ViewModel>();
+            InitializeComponent();
+        }
+
+        protected override void OnNavigatedTo(NavigationEventArgs e)
+        {
+            base.OnNavigatedTo(e);
+            ViewModel?.Attach();
+        }
+
         protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
         {
             base.OnNavigatingFrom(e);

@@ -11,6 +11,12 @@ namespace BELVORO.Pages
     {
         private readonly CustomerViewModel _viewModel;
 
+        public Customer()
+        {
+            _viewModel = App.GetService<CustomerViewModel>();
+            InitializeComponent();
+        }
+
         public CustomerViewModel ViewModel => _viewModel;
     }
 }

@@ -23,7 +23,7 @@ namespace BELVORO.Pages
         {
             // GetService returns null if MainWindowViewModel is not registered, so
             // AttachNetmanSource checks ViewModel for null.
-            ViewModel = App.serviceProvider.GetService<MainWindowViewModel>();
+            ViewModel = App.GetService<MainWindowViewModel>();
             this.InitializeComponent();
         }
 

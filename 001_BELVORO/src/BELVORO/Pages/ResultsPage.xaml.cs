@@ -1,6 +1,3 @@
-using BELVORO.Data.Misc;
-using BELVORO.Data.Services;
-using BELVORO.Data.UnitOfWork;
 using BELVORO.Data.ViewModel;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
@@ -20,6 +17,22 @@ public sealed partial class ResultsPage : Page
 	private readonly ResultsViewModel viewModel;
 	public ResultsViewModel ViewModel => viewModel;
 
+	public ResultsPage()
+	{
+		viewModel = App.GetService<ResultsViewModel>();
+		InitializeComponent();
+		if (viewModel is not null)
+		{
+			viewModel.GetStorageFilePathAsync = PickPdfSavePathAsync;
+		}
+	}
+
+	protected override void OnNavigatedTo(NavigationEventArgs e)
+	{
+		base.OnNavigatedTo(e);
+		ViewModel?.Attach();
+	}
+
 	protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
 	{
 		base.OnNavigatingFrom(e);
@@ -29,7 +42,7 @@ public sealed partial class ResultsPage : Page
 	[DllImport("user32.dll")]
 	private static extern IntPtr GetActiveWindow();
 
-	private async Task<string> PickPdfSavePathAsync(string fileName)
+	private async Task<string?> PickPdfSavePathAsync(string fileName)
 	{
 		var picker = new FileSavePicker
 		{

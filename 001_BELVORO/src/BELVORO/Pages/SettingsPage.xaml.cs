@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using BELVORO.Data;
 using BELVORO.Data.ViewModel;
 using BELVORO.Dialogs;
-using AwnCore;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using WinRT.Interop;
@@ -24,12 +23,20 @@ public sealed partial class SettingsPage : Page
     public SettingsPage()
     {
         InitializeComponent();
+
+        // The view model calls back into the page for the language, the licence dialog and opening files.
+        if (ViewModel is not null)
+        {
+            ViewModel.LanguageHasChanged = OnLanguageSelectionChanged;
+            ViewModel.OpenLicenseDialog = ShowLicensingDialogAsync;
+            ViewModel.ShowPdf = LaunchFileAsync;
+        }
     }
 
     /// <summary>
-    /// Taken from SettingsViewModel.Current, so every page instance binds to the same view model.
+    /// Taken from the container, where it is a singleton, so every page instance binds to the same view model.
     /// </summary>
-    public SettingsViewModel ViewModel { get; } = SettingsViewModel.Current;
+    public SettingsViewModel ViewModel { get; } = App.GetService<SettingsViewModel>();
 
     private void OnLanguageSelectionChanged(string value)
     {

@@ -26,6 +26,14 @@ namespace BELVORO.UserControls
         bool showAccept;
         bool isReadOnly;
 
+        public GoodBadAccept()
+        {
+            defaultBrush = new SolidColorBrush(Microsoft.UI.Colors.Green);
+            acceptBrush = new SolidColorBrush(Microsoft.UI.Colors.Orange);
+            goodColor = defaultBrush;
+            InitializeComponent();
+        }
+
         public bool Accept
         {
             get { return (bool)GetValue(AcceptProperty); }

@@ -65,7 +65,7 @@ public partial class CheckpointNavigation : ViewModelBase, ICheckpointNavigation
         if (cp0Result)
         {
             Cp0Enabled = true;
-            Cp0Color = CheckpointColor.Unknown;
+            Cp0Color = CheckpointColor.Default;
             Cp1Enabled = true;
             // Bool & does not short-circuit, so the entry is read even when refreeStarted is
             // false; the step opens only when entry 0 is finished and refreeStarted is true.
@@ -82,29 +82,29 @@ public partial class CheckpointNavigation : ViewModelBase, ICheckpointNavigation
             TotalResultEnabled = true;
             DisplayEnabled = true;
 
-            // Colours stay Unknown until entry 0 is finished, then turn Green or Red from the
+            // Colours stay Default until entry 0 is finished, then turn Green or Red from the
             // Passed flag; with entry 0 finished and not passed, checkpoint 1 shows Red.
-            Cp1Color = _cpResult[0].Finished ? _cpResult[0].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
-            Cp2Color = _cpResult[0].Finished ? _cpResult[1].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
+            Cp1Color = _cpResult[0].Finished ? _cpResult[0].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
+            Cp2Color = _cpResult[0].Finished ? _cpResult[1].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
             // Reads the Cp3Enabled value set a few lines above, so the enable assignments must
             // stay before this colour step.
-            Cp3Color = Cp3Enabled && _cpResult[0].Finished ? _cpResult[2].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
+            Cp3Color = Cp3Enabled && _cpResult[0].Finished ? _cpResult[2].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
             if (startCheckpoint)
             {
-                Cp4Color = _cpResult[0].Finished ? _cpResult[3].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
-                Cp5Color = _cpResult[0].Finished ? _cpResult[4].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
-                Cp6Color = _cpResult[0].Finished ? _cpResult[5].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
-                Cp7Color = _cpResult[0].Finished ? _cpResult[6].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
-                Cp8Color = _cpResult[0].Finished ? _cpResult[7].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Unknown;
+                Cp4Color = _cpResult[0].Finished ? _cpResult[3].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
+                Cp5Color = _cpResult[0].Finished ? _cpResult[4].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
+                Cp6Color = _cpResult[0].Finished ? _cpResult[5].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
+                Cp7Color = _cpResult[0].Finished ? _cpResult[6].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
+                Cp8Color = _cpResult[0].Finished ? _cpResult[7].Passed ? CheckpointColor.Green : CheckpointColor.Red : CheckpointColor.Default;
                 return;
             }
 
-            Cp4Color = Cp5Color = Cp6Color = Cp7Color = CheckpointColor.Unknown;
+            Cp4Color = Cp5Color = Cp6Color = Cp7Color = CheckpointColor.Default;
             return;
         }
 
         // Without cp0Result every step except checkpoint 0 is disabled, Cp0Enabled keeps its
-        // previous value, and all colours go back to Unknown without reading the result array.
+        // previous value, and all colours go back to Default without reading the result array.
         Cp1Enabled = false;
         Cp2Enabled = false;
         Cp3Enabled = false;
@@ -115,14 +115,14 @@ public partial class CheckpointNavigation : ViewModelBase, ICheckpointNavigation
         Cp8Enabled = false;
         TotalResultEnabled = false;
         DisplayEnabled = false;
-        Cp0Color = CheckpointColor.Unknown;
-        Cp1Color = CheckpointColor.Unknown;
-        Cp2Color = CheckpointColor.Unknown;
-        Cp3Color = CheckpointColor.Unknown;
-        Cp4Color = CheckpointColor.Unknown;
-        Cp5Color = CheckpointColor.Unknown;
-        Cp6Color = CheckpointColor.Unknown;
-        Cp7Color = CheckpointColor.Unknown;
-        Cp8Color = CheckpointColor.Unknown;
+        Cp0Color = CheckpointColor.Default;
+        Cp1Color = CheckpointColor.Default;
+        Cp2Color = CheckpointColor.Default;
+        Cp3Color = CheckpointColor.Default;
+        Cp4Color = CheckpointColor.Default;
+        Cp5Color = CheckpointColor.Default;
+        Cp6Color = CheckpointColor.Default;
+        Cp7Color = CheckpointColor.Default;
+        Cp8Color = CheckpointColor.Default;
     }
 }

@@ -66,7 +66,7 @@ namespace BELVORO.ViewModel
 
         #region ICheckpointHandler
 
-		public Checkpoint CurrentCheckpoint => Checkpoint.Checkpoint4;
+		public Checkpoint CurrentCheckpoint => Checkpoint.ConnectionEstablishment4;
 
         public void HandlePrimaryReceive( IAwnSend e )
         {
@@ -191,7 +191,7 @@ namespace BELVORO.ViewModel
 
 			switch( Phase )
 			{
-			    case ConnectionEstablishmentState.NotStarted:
+			    case ConnectionEstablishmentState.Connected:
 					if( m_TransmissionIsRunning )
 					{
 						AddNewCheckpointItem( new CheckpointItem( m_Loader.GetString( "ConnectionEstablishment" ), m_Loader.GetString( "DutIsSending" ), false, false, true ) );
@@ -212,7 +212,7 @@ namespace BELVORO.ViewModel
 					DisconnectCountDownText = string.Format( m_Loader.GetString( "WaitForDisconnect" ), CountDownUntilDisconnect );
 					break;
 
-			    case ConnectionEstablishmentState.DeviceAlive:
+			    case ConnectionEstablishmentState.WaitingForDisconnect:
 					if( m_TransmissionIsRunning )
 					{
 						AddNewCheckpointItem( new CheckpointItem( m_Loader.GetString( "ConnectionEstablishment" ), m_Loader.GetString( "DutIsSending" ), false, false, true ) );
@@ -239,14 +239,14 @@ namespace BELVORO.ViewModel
 					DisconnectCountDownText = string.Format( m_Loader.GetString( "WaitForDisconnect" ), CountDownUntilDisconnect );
 					break;
 
-				case ConnectionEstablishmentState.DeviceNotAlive:
+				case ConnectionEstablishmentState.Disconnected:
 					ShowReconnectItems = Visibility.Visible;
 					StopCountDownTimer();
 					Phase++;
 					StartCountDownTimer();
 					break;
 
-				case ConnectionEstablishmentState.DisconnectedFromDevice:
+				case ConnectionEstablishmentState.WaitingForConnection:
 					if( true == DutIsConnected )
 					{
 						DutIsConnected = true;
@@ -261,12 +261,12 @@ namespace BELVORO.ViewModel
 					ReconnectCountDownText = string.Format( m_Loader.GetString( "WaitForReconnect" ), CountDownUntilReconnect );
 					break;
 
-			    case ConnectionEstablishmentState.SourceToSink:
+			    case ConnectionEstablishmentState.Reconnected:
 				    CheckStreamIsRunning();
 				    _phase++;
 				    break;
 
-				case ConnectionEstablishmentState.Transmit:
+				case ConnectionEstablishmentState.TransmissionRestartPossible:
 					if( m_TransmissionIsRunning )
 					{
 						AddNewCheckpointItem( new CheckpointItem( m_Loader.GetString( "ConnectionBreak" ), m_Loader.GetString( "TransmissionRestartPossible" ), true, false, true ) );
@@ -300,7 +300,7 @@ namespace BELVORO.ViewModel
 		{
 			if (null != Logger) Logger.LogDebug("-------- start Cp4 --------");
 
-			Phase = ConnectionEstablishmentState.NotStarted;
+			Phase = ConnectionEstablishmentState.Connected;
 			CountDownUntilDisconnect = 90;
 			CountDownUntilReconnect = 90;
 			DisconnectCountDownText = string.Empty;

@@ -41,12 +41,12 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
     /// throughout.
     /// </summary>
     private readonly ResourceLoader _resourceLoader = new();
-    public Checkpoint CurrentCheckpoint => Checkpoint.DisconnectReconnect;
+    public Checkpoint CurrentCheckpoint => Checkpoint.ConnectionBreak5;
 
     private ILogger<Cp4ViewModel>? _logger = null;
     /// <summary>
-    /// Counts Process calls made while waiting for data, both in Idle and in CheckConnection; only
-    /// Restart resets it, so waiting in Idle uses up part of the later allowance.
+    /// Counts Process calls made while waiting for data, both in Connected and in TransmissionRestartPossible; only
+    /// Restart resets it, so waiting in Connected uses up part of the later allowance.
     /// </summary>
     private int m_ReceiveCountEcho;
     /// <summary>
@@ -63,7 +63,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
     /// </summary>
     private bool m_DataReceived;
     /// <summary>
-    /// Raised when a notification reports the primary service connecting; WaitForReconnect treats
+    /// Raised when a notification reports the primary service connecting; WaitingForConnection treats
     /// it as a failure.
     /// </summary>
     private bool m_DuplicateService;
@@ -152,9 +152,9 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
 
     private void CheckIsFinished() {
         _logger?.LogDebug("CheckIsFinished in state {Phase}", Phase);
-        // Forcing Done means any later Process call, such as one from a late notification, lands
-        // in the Done case and runs this method again.
-        _phase = ConnectionEstablishmentState.Done;
+        // Forcing Finished means any later Process call, such as one from a late notification, lands
+        // in the Finished case and runs this method again.
+        _phase = ConnectionEstablishmentState.Finished;
 
         IsRunning = false;
 
@@ -215,7 +215,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
         _logger?.LogDebug("state={Phase}, DutIsConnected={DutIsConnected}, m_DataReceived={DataReceived}, m_DuplicateService={DuplicateService}", Phase, DutIsConnected, m_DataReceived, m_DuplicateService);
 
         switch (Phase) {
-            case ConnectionEstablishmentState.Idle:
+            case ConnectionEstablishmentState.Connected:
                 // DutIsConnected starts true after Restart, so this fails only when a '-'
                 // notification arrived before any stream data.
                 if (!DutIsConnected) {
@@ -258,7 +258,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
 
                 DisconnectCountDownText = string.Format(_resourceLoader.GetString("WaitForDisconnect"), CountDownUntilDisconnect);
                 break;
-            case ConnectionEstablishmentState.WaitForDisconnect:
+            case ConnectionEstablishmentState.WaitingForDisconnect:
                 if (DutIsConnected) {
                     // Resends start at 90, 80 and so on down to 0 remaining; Process can run
                     // several times per second, so one value may resend more than once.
@@ -301,7 +301,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                 WelvalixService.PrimaryService.Active = false;
                 Phase++;
                 break;
-            case ConnectionEstablishmentState.WaitForReconnect:
+            case ConnectionEstablishmentState.WaitingForConnection:
                 if (m_DuplicateService) {
                     AddResultItem(new CheckpointItem(
                                       _resourceLoader.GetString("ConnectionBreak"),
@@ -316,7 +316,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                 }
                 else if (DutIsConnected) {
                     // Advances before deciding; the failure branch calls CheckIsFinished, which
-                    // overrides Phase with Done.
+                    // overrides Phase with Finished.
                     Phase++;
                     // Data since the last tick, before the reconnect was reported, means the Dut
                     // kept sending while it was reported disconnected.
@@ -352,7 +352,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                 break;
             case ConnectionEstablishmentState.Reconnected:
                 // Takes two calls: the first reactivates the primary service, the next sees it
-                // active, clears the data flag, sends start and moves on to CheckConnection.
+                // active, clears the data flag, sends start and moves on to TransmissionRestartPossible.
                 if (WelvalixService.PrimaryService.Active) {
                     m_DataReceived = false;
                     EnableDut();
@@ -365,9 +365,9 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
 
                 ReconnectCountDownText = string.Format(_resourceLoader.GetString("WaitForReconnect"), CountDownUntilReconnect);
                 break;
-            case ConnectionEstablishmentState.CheckConnection:
+            case ConnectionEstablishmentState.TransmissionRestartPossible:
                 // Any data after the start command passes; the Dut is stopped and Phase moves to
-                // Done, whose next Process call ends the run.
+                // Finished, whose next Process call ends the run.
                 if (m_DataReceived) {
                     AddResultItem(new CheckpointItem(
                                       _resourceLoader.GetString("ConnectionBreak"),
@@ -381,7 +381,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                 else {
                     EnableDut();
 
-                    // Same limit and same counter as Idle, which is never reset in between.
+                    // Same limit and same counter as Connected, which is never reset in between.
                     if (m_ReceiveCountEcho++ > 5) {
                         ReconnectCountDownText = string.Format(_resourceLoader.GetString("WaitForReconnect"), CountDownUntilReconnect);
                         AddResultItem(new CheckpointItem(_resourceLoader.GetString("ConnectionBreak"), _resourceLoader.GetString("TimeoutAfterStart"), false, false, userRelevant: true));
@@ -389,7 +389,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                     }
                 }
                 break;
-            case ConnectionEstablishmentState.Done:
+            case ConnectionEstablishmentState.Finished:
                 // Reactivates the primary service if it is still inactive before finishing.
                 if (!WelvalixService.PrimaryService.Active) {
                     _logger?.LogDebug("PrimaryService re-enabled");
@@ -415,7 +415,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
         m_DuplicateService = false;
 
         ShowTotalResult = Visibility.Collapsed;
-        Phase = ConnectionEstablishmentState.Idle;
+        Phase = ConnectionEstablishmentState.Connected;
 
         // Both windows are 90 ticks of one second each.
         CountDownUntilDisconnect = 90;
@@ -541,7 +541,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
     private int _countDownUntilDisconnect = 0;
 
     /// <summary>
-    /// Seconds left for the reconnect; reaching zero in WaitForReconnect fails the run.
+    /// Seconds left for the reconnect; reaching zero in WaitingForConnection fails the run.
     /// </summary>
     [Property]
     private int _countDownUntilReconnect = 0;

@@ -49,12 +49,12 @@ namespace BELVORO.ViewModel
         /// Identifies which checkpoint this handler serves when the test controller routes messages
         /// to it.
         /// </summary>
-        public Checkpoint CurrentCheckpoint => Checkpoint.WLCCH6;
+        public Checkpoint CurrentCheckpoint => Checkpoint.RouterChange6;
 
         readonly Windows.ApplicationModel.Resources.ResourceLoader _resourcces = new();
         /// <summary>
-        /// Shared retry counter used by the Idle, WaitNewNetwork and WaitTransmissionRestart
-        /// states. It is reset by Execute, by DisablePrimary and by StopTimer, but StopTimer only
+        /// Shared retry counter used by the Connected, WaitingForNewNetwork and TransmissionRestartPossible
+        /// states. It is reset by Execute, by DutDisconnected and by StopTimer, but StopTimer only
         /// resets it when the timer was running.
         /// </summary>
         private int cnt;
@@ -229,7 +229,7 @@ namespace BELVORO.ViewModel
                 e.NetmanAddress,
                 e.IsConnected);
 
-            if (Phase == RouterChangeState.WaitDutDisconnect || Phase == RouterChangeState.WaitNewNetwork)
+            if (Phase == RouterChangeState.WaitingForDutDisconnect || Phase == RouterChangeState.WaitingForNewNetwork)
             {
                 return;
             }
@@ -346,13 +346,13 @@ namespace BELVORO.ViewModel
         }
 
         /// <summary>
-        /// Sets Phase to Done first, then stops the timer and the device stream. Passed is false
+        /// Sets Phase to Finished first, then stops the timer and the device stream. Passed is false
         /// when Result is null or has failed items. The finished event carries that outcome.
         /// </summary>
         private void StopChecking()
         {
             _logger?.LogDebug("!");
-            Phase = RouterChangeState.Done;
+            Phase = RouterChangeState.Finished;
             StopTimer();
             StopDut();
             IsRunning = false;
@@ -366,7 +366,7 @@ namespace BELVORO.ViewModel
         /// <summary>
         /// The device counts as connected only if its DLoc is among those parsed from the
         /// roaming-policy file. Its address is then taken from the matching entry, or set to an
-        /// empty string when that entry has none. CheckNewAddress later compares this address with
+        /// empty string when that entry has none. DutChanged later compares this address with
         /// _oldDut.
         /// </summary>
         private void UpdateDut(IAwnFile awnFile)
@@ -402,8 +402,8 @@ namespace BELVORO.ViewModel
                     TestController.Dut?.DLoc);
             }
 
-            // Stores the connection state and re-evaluates at once, because WaitDutDisconnect and
-            // WaitDutReconnect wait for exactly this flag.
+            // Stores the connection state and re-evaluates at once, because WaitingForDutDisconnect and
+            // WaitingForDutChange wait for exactly this flag.
             DutIsConnected = isConnected;
             CheckRouterPhase();
         }
@@ -412,7 +412,7 @@ namespace BELVORO.ViewModel
         /// Notification text begins with '+' or '-' and names a "LIVESTREAM/&lt;DLoc&gt;" stream,
         /// matched without regard to case. For the device's stream, '-' marks it disconnected and
         /// '+' connected. A '+' for the primary service's own stream sets _duplicateService, which
-        /// WaitDutReconnect treats as a failure.
+        /// WaitingForDutChange treats as a failure.
         /// </summary>
         private void OnDataRecveivedNotification(IAwnSend e)
         {
@@ -453,11 +453,11 @@ namespace BELVORO.ViewModel
 
             // Each case checks its success condition first, then its countdown for a timeout, and
             // `Phase += 1` moves to the next enum member. States that only advance
-            // (StartCountDown, DisablePrimary) take effect on the following call, usually the next
+            // (TransmissionRunning, DutDisconnected) take effect on the following call, usually the next
             // timer tick.
             switch (Phase)
             {
-                case RouterChangeState.Idle:
+                case RouterChangeState.Connected:
 
                     // Execute sets DutIsConnected to true, so this fails only after a notification
                     // or roaming-policy reply has reported the device as disconnected.
@@ -491,7 +491,7 @@ namespace BELVORO.ViewModel
 
                     break;
 
-                case RouterChangeState.StartCountDown:
+                case RouterChangeState.TransmissionRunning:
 
                     // Restarting the timer here makes the router-change countdown count whole
                     // seconds from this point.
@@ -502,13 +502,13 @@ namespace BELVORO.ViewModel
                     Phase += 1;
                     break;
 
-                case RouterChangeState.WaitNetworkLost:
+                case RouterChangeState.WaitingForNetworkLoss:
 
                     if (_addressHasChanged)
                     {
                         ShowCheckpointItem(new CheckpointItem(_resourcces.GetString("RouterChange"),
                             _resourcces.GetString("NetworkLost"), true));
-                        // Cleared so that WaitNewNetwork needs a second, separate address change.
+                        // Cleared so that WaitingForNewNetwork needs a second, separate address change.
                         _addressHasChanged = false;
                         Phase += 1;
                     }
@@ -523,7 +523,7 @@ namespace BELVORO.ViewModel
                         CountDownUntilRouterChange);
                     break;
 
-                case RouterChangeState.WaitTransmissionStopped:
+                case RouterChangeState.WaitingForTransmissionStop:
 
                     // The tick handler clears _dataReceived after every check, so this is true
                     // when a full one-second window passed without a livestream message.
@@ -549,7 +549,7 @@ namespace BELVORO.ViewModel
                         CountDownUntilRouterChange);
                     break;
 
-                case RouterChangeState.WaitDutDisconnect:
+                case RouterChangeState.WaitingForDutDisconnect:
 
                     if (!DutIsConnected)
                     {
@@ -568,18 +568,18 @@ namespace BELVORO.ViewModel
                         CountDownUntilRouterChange);
                     break;
 
-                case RouterChangeState.DisablePrimary:
+                case RouterChangeState.DutDisconnected:
 
                     ShowReconnectItems = Visibility.Visible;
                     _logger?.LogDebug("PrimaryService on {Address} disabled", WelvalixService.PrimaryService.Address);
                     // From this state on, the timer counts CountDownUntilReconnect instead,
-                    // because OnTimerTick compares Phase against DisablePrimary.
+                    // because OnTimerTick compares Phase against DutDisconnected.
                     WelvalixService.PrimaryService.Active = false;
                     cnt = 0;
                     Phase += 1;
                     break;
 
-                case RouterChangeState.WaitNewNetwork:
+                case RouterChangeState.WaitingForNewNetwork:
 
                     // A change back to the starting address list does not count. The flag stays
                     // set, so each later call adds to cnt until the seventh fails with OldNetwork.
@@ -611,7 +611,7 @@ namespace BELVORO.ViewModel
                         CountDownUntilReconnect);
                     break;
 
-                case RouterChangeState.WaitDutReconnect:
+                case RouterChangeState.WaitingForDutChange:
 
                     // A '+' notification for the primary service's own stream fails the step, and
                     // that stream is stopped on the secondary connection first.
@@ -634,7 +634,7 @@ namespace BELVORO.ViewModel
                         }
 
                         // Asks for the active services, so that the Roamingpolicy reply runs
-                        // UpdateDut and stores the device's new address for CheckNewAddress.
+                        // UpdateDut and stores the device's new address for DutChanged.
                         QueryConfigOnSecondary();
                         Phase += 1;
                     }
@@ -649,7 +649,7 @@ namespace BELVORO.ViewModel
                         CountDownUntilReconnect);
                     break;
 
-                case RouterChangeState.CheckNewAddress:
+                case RouterChangeState.DutChanged:
                 {
                     // _oldDut is the device address captured at Execute, and
                     // TestController.Dut.Address is updated by UpdateDut.
@@ -670,7 +670,7 @@ namespace BELVORO.ViewModel
                             string.Format(_resourcces.GetString("ReconnectWithNewIP"),
                                 _oldDut, TestController.Dut?.Address),
                             true));
-                        // StopTimer also resets cnt to 0, so WaitTransmissionRestart starts with a
+                        // StopTimer also resets cnt to 0, so TransmissionRestartPossible starts with a
                         // fresh retry count. RestartDut then starts the timer again.
                         StopTimer();
                         RestartDut();
@@ -694,9 +694,9 @@ namespace BELVORO.ViewModel
                     break;
                 }
 
-                // Same retry scheme as Idle. The stream start is resent each call until data
+                // Same retry scheme as Connected. The stream start is resent each call until data
                 // arrives, and the seventh call without data fails.
-                case RouterChangeState.WaitTransmissionRestart:
+                case RouterChangeState.TransmissionRestartPossible:
 
                     if (_dataReceived)
                     {
@@ -716,9 +716,9 @@ namespace BELVORO.ViewModel
 
                     break;
 
-                case RouterChangeState.Done:
+                case RouterChangeState.Finished:
 
-                    // Re-enables the primary service if the run ended before WaitDutReconnect
+                    // Re-enables the primary service if the run ended before WaitingForDutChange
                     // restored it.
                     StopChecking();
                     if (WelvalixService.PrimaryService.Active)
@@ -806,13 +806,13 @@ namespace BELVORO.ViewModel
         #region Timers
 
         /// <summary>
-        /// Before DisablePrimary, the tick counts down the router-change timeout, and from
-        /// DisablePrimary on the reconnect timeout. Both stop at 0, which the states read as a
+        /// Before DutDisconnected, the tick counts down the router-change timeout, and from
+        /// DutDisconnected on the reconnect timeout. Both stop at 0, which the states read as a
         /// timeout.
         /// </summary>
         private void OnTimerTick(object sender, object e)
         {
-            if (Phase >= RouterChangeState.DisablePrimary)
+            if (Phase >= RouterChangeState.DutDisconnected)
             {
                 if (CountDownUntilReconnect > 0)
                 {
@@ -878,7 +878,7 @@ namespace BELVORO.ViewModel
             _oldDut = TestController.Dut?.Address ?? string.Empty;
             _addressHasChanged = false;
             ShowTotalResult = Visibility.Collapsed;
-            Phase = RouterChangeState.Idle;
+            Phase = RouterChangeState.Connected;
             CountDownUntilRouterChange = 150;
             CountDownUntilReconnect = 120;
             RouterChangeCountDownText = string.Empty;
@@ -888,7 +888,7 @@ namespace BELVORO.ViewModel
             Result?.Reset();
             var r = Result;
             Passed = r is {Passed: true};
-            // Assumed connected, so Idle does not fail before the first status arrives.
+            // Assumed connected, so Connected does not fail before the first status arrives.
             DutIsConnected = true;
             ShowReconnectDut = Visibility.Collapsed;
             CheckOldIpAddress();
@@ -909,7 +909,6 @@ namespace BELVORO.ViewModel
         /// Services are resolved from App.ServiceProvider here. _timer must exist before Init,
         /// which subscribes to its Tick event.
         /// </summary>
-        [ViewModelConstructor]
         public Cp6ViewModel()
         {
             WelvalixService =  App.ServiceProvider.GetRequiredService<IWelvalixService>();

@@ -39,7 +39,7 @@ public partial class Cp7ViewModel : ViewModelBase,
 	private readonly Windows.ApplicationModel.Resources.ResourceLoader resourceLoader = new();
 	private ILogger<Cp7ViewModel> logger;
 	/// <summary>
-	/// Counts start attempts in the Start and TransmissionRestart phases. The post-increment
+	/// Counts start attempts in the Connected and TransmissionRestartPossible phases. The post-increment
 	/// compares the old value, so the values 0 to 5 pass and the seventh attempt, seeing 6, fails.
 	/// TimerStop also sets it back to 0.
 	/// </summary>
@@ -56,7 +56,7 @@ public partial class Cp7ViewModel : ViewModelBase,
 	private volatile bool transmisssionIsRunning = false;
 	private volatile bool netmanHasChanged = false;
 
-	public Checkpoint CurrentCheckpoint => Checkpoint.Checkpoint7;
+	public Checkpoint CurrentCheckpoint => Checkpoint.NetmanChange7;
 
 	/// <summary>
 	/// Count down seconds between start and NETMAN change
@@ -232,7 +232,7 @@ public partial class Cp7ViewModel : ViewModelBase,
 	{
 		logger?.LogDebug("NETMAN={NetmanAddress}, connected={IsConnected}", e.NetmanAddress, e.IsConnected);
 
-		// A disconnect drops both the connection state and the running flag, so the Reconnecting
+		// A disconnect drops both the connection state and the running flag, so the WaitingForReconnect
 		// phase waits for a fresh connection.
 		if (!e.IsConnected)
 		{
@@ -285,9 +285,9 @@ public partial class Cp7ViewModel : ViewModelBase,
 
 	private void EvaluateIsRunning()
 	{
-		// Completed has no case in the switch, so replies or events after the end fall through to
+		// Finished has no case in the switch, so replies or events after the end fall through to
 		// default and change nothing. Assigning the field bypasses the generated Phase setter.
-		phase = NetmanChangeState.Completed;
+		phase = NetmanChangeState.Finished;
 		TimerStop();
 		TransmissionStop();
 		IsRunning = false;
@@ -371,7 +371,7 @@ public partial class Cp7ViewModel : ViewModelBase,
 		{
 			// DutIsConnected is true after Setup, so this phase fails only if a config reply or
 			// disconnect has reported the DUT as gone.
-			case NetmanChangeState.Start:
+			case NetmanChangeState.Connected:
 				if (!DutIsConnected)
 				{
 					AddItemToResult(new CheckpointItem(resourceLoader.GetString("NetmanChange"), resourceLoader.GetString("RestoreNotConnected"), false, false, true));
@@ -379,7 +379,7 @@ public partial class Cp7ViewModel : ViewModelBase,
 				}
 				else if (transmisssionIsRunning)
 				{
-					phase = NetmanChangeState.TransmissionStarted;
+					phase = NetmanChangeState.TransmissionRunning;
 					ShowOtherNetman = Visibility.Visible;
 				}
 				else
@@ -397,11 +397,11 @@ public partial class Cp7ViewModel : ViewModelBase,
 				break;
 			// Records the running transmission as a pass on the step after it was detected, then
 			// starts waiting for the change.
-			case NetmanChangeState.TransmissionStarted:
+			case NetmanChangeState.TransmissionRunning:
 				AddItemToResult(new CheckpointItem(resourceLoader.GetString("NetmanChange"), resourceLoader.GetString("TransmissionRunning"), true, false, true));
-				phase = NetmanChangeState.WaitForNetmanChange;
+				phase = NetmanChangeState.WaitingForNetmanChange;
 				break;
-			case NetmanChangeState.WaitForNetmanChange:
+			case NetmanChangeState.WaitingForNetmanChange:
 				// Up to 90 ticks of CountDownUntilNetmanChange are allowed. When it reaches 0
 				// without a change, the checkpoint fails.
 				if (netmanHasChanged)
@@ -419,12 +419,12 @@ public partial class Cp7ViewModel : ViewModelBase,
 				NetmanChangeCountDownText = string.Format(resourceLoader.GetString("WaitForNetmanChange"), CountDownUntilNetmanChange);
 				break;
 			case NetmanChangeState.NetmanChanged:
-				// Showing the reconnect items and entering Reconnecting take one step, so
+				// Showing the reconnect items and entering WaitingForReconnect take one step, so
 				// reconnect checks begin on the next call.
 				ShowReconnectItems = Visibility.Visible;
-				Phase = NetmanChangeState.Reconnecting;
+				Phase = NetmanChangeState.WaitingForReconnect;
 				break;
-			case NetmanChangeState.Reconnecting:
+			case NetmanChangeState.WaitingForReconnect:
 				if (DutIsConnected)
 				{
 					Phase = NetmanChangeState.Reconnected;
@@ -469,11 +469,11 @@ public partial class Cp7ViewModel : ViewModelBase,
 				TimerStop();
 				TransmissionStart();
 				timeoutCounter = 0;
-				phase = NetmanChangeState.TransmissionRestart;
+				phase = NetmanChangeState.TransmissionRestartPossible;
 				break;
-			case NetmanChangeState.TransmissionRestart:
+			case NetmanChangeState.TransmissionRestartPossible:
 				// Reaching this state after a start reply ends the checkpoint as passed. Otherwise
-				// the same seven-attempt limit as in Start applies.
+				// the same seven-attempt limit as in Connected applies.
 				if (transmisssionIsRunning)
 				{
 					AddItemToResult(new CheckpointItem(resourceLoader.GetString("NetmanChange"), resourceLoader.GetString("TransmissionRestartPossible"), true, false, true));
@@ -511,7 +511,7 @@ public partial class Cp7ViewModel : ViewModelBase,
 		transmisssionIsRunning = false;
 		oldNetman = TestController.NetmanAddress;
 
-		Phase = NetmanChangeState.Start;
+		Phase = NetmanChangeState.Connected;
 		// At one tick per second these counts give about 90 seconds for the NETMAN change and 60
 		// for the reconnect.
 		CountDownUntilNetmanChange = 90;
@@ -526,7 +526,7 @@ public partial class Cp7ViewModel : ViewModelBase,
 			Result.Reset();
 		}
 		Passed = Result?.Passed ?? false;
-		// Assumes the DUT is connected until a config reply says otherwise; without this the Start
+		// Assumes the DUT is connected until a config reply says otherwise; without this the Connected
 		// phase would fail at once.
 		DutIsConnected = true;
 
