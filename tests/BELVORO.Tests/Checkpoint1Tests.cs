@@ -26,7 +26,8 @@ internal sealed class LiveRig : IDisposable
     public LiveRig(PumpContext ui, Action<DeviceUnderTest>? setup = null)
     {
         Netman.Start();
-        Device = new DeviceUnderTest(port: Netman.Port) { RunSeconds = 0 };
+        // 20 packets a second: a rate the ±15 % check measures reliably on a loaded machine.
+        Device = new DeviceUnderTest(port: Netman.Port) { RunSeconds = 0, MaxResolution = 20 };
         setup?.Invoke(Device);
         Device.Online = true;
         Services = TestServices.Create(Netman.Port);
@@ -93,7 +94,7 @@ public class Checkpoint1Tests
         var rows = good.Main.DutIdentificationResult!.Items.ToDictionary(i => i.Title, i => (i.Description, i.Valid));
         Assert.Equal((good.Device.DLoc, true), rows["DUT"]);
         Assert.Equal(("01.2", true), rows["GuidelineVersion"]);
-        Assert.Equal(("50", true), rows["MaxResolution"]);
+        Assert.Equal(("20", true), rows["MaxResolution"]);
         Assert.Equal(("02.00", true), rows["NetworkProtocolVersion"]);
         Assert.Equal("Rollerbrake", rows["ServiceType"].Description);
         Assert.Equal(("127.0.0.1", true), rows["IPAddress"]);
@@ -108,7 +109,7 @@ public class Checkpoint1Tests
         Assert.Contains(guideline.Main.DutIdentificationResult!.Items, i => i is { Title: "GuidelineVersion", Description: "01.3", Valid: false });
         Assert.False(cp1Guideline.Passed);
 
-        // An error answer of -10 from a device with maximum resolution 50 fails the error phase.
+        // An error answer of -10 from a device with maximum resolution 20 fails the error phase.
         var cp1Error = runs[2].Cp1;
         Assert.False(cp1Error.ProtocolPassed);
         var failed = Assert.Single(cp1Error.Result!.Items, i => !i.Valid);

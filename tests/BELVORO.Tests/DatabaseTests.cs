@@ -73,6 +73,8 @@ public class DatabaseTests
 
         settings.ForceDatabaseUpdateCommand.Execute(null);
         await Poll.Until(() => settings.DatabaseUpdateResult == "DatabaseUpdated");
+        // The update goes on to save the settings; the next update must not write the file at the same time.
+        await Task.Delay(300);
         Assert.Equal(4, settings.DatabaseVersion);
         Assert.Equal(4, Assert.Single(changes.Events).Info.Version);
         Assert.NotEmpty(sp.GetRequiredService<IDatabaseAccess>().Get("Stand-in"));
