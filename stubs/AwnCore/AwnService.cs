@@ -25,6 +25,12 @@ public sealed class AwnService : IAwnService, IDisposable
     private bool _active;
     private string _dLoc;
 
+    // Events reach the callers on the SynchronizationContext of the thread that created the service (the UI thread
+    // in the app), one after another in the order they happened; without a context they come on the link's thread.
+    private readonly SynchronizationContext? _context = SynchronizationContext.Current;
+    private readonly ConcurrentQueue<EventHandler> _events = new();
+    private int _posted;
+
     /// <param name="serviceType">LIVESTREAM for a live-stream sender/receiver, NOTIFY for a client that gets
     /// "+"/"-" notifications when live-stream services come or go.</param>
     /// <param name="port">NETMAN's port.</param>
@@ -96,7 +102,7 @@ public sealed class AwnService : IAwnService, IDisposable
             }
             if (wasConnected)
             {
-                DisconnectEvent?.Invoke(this, EventArgs.Empty);
+                Raise(DisconnectEvent);
             }
         }
     }
@@ -185,7 +191,7 @@ public sealed class AwnService : IAwnService, IDisposable
                     ServiceState = AwnServiceState.Connected;
                     wasConnected = true;
                 }
-                ConnectEvent?.Invoke(this, EventArgs.Empty);
+                Raise(ConnectEvent);
 
                 while (await connection.ReadAsync(ct).ConfigureAwait(false) is { } message)
                 {
@@ -213,7 +219,7 @@ public sealed class AwnService : IAwnService, IDisposable
             }
             if (wasConnected)
             {
-                DisconnectEvent?.Invoke(this, EventArgs.Empty);
+                Raise(DisconnectEvent);
             }
 
             try
@@ -236,12 +242,43 @@ public sealed class AwnService : IAwnService, IDisposable
                     ? new AwnFile(message.File, message.Data ?? string.Empty)
                     : new AwnData(message.Data ?? string.Empty);
                 _received.Enqueue(new AwnSend(message.DLoc ?? string.Empty, (AwnReferenceId)message.Ref, data, message.Time));
-                DataWaitingEvent?.Invoke(this, EventArgs.Empty);
+                Raise(DataWaitingEvent);
                 break;
             case "msg":
                 _messages.Enqueue(new AwnMessage(message.Number, message.Severity ?? AwnMessageSeverity.Message, message.Text ?? string.Empty));
-                MessageWaitingEvent?.Invoke(this, EventArgs.Empty);
+                Raise(MessageWaitingEvent);
                 break;
         }
+    }
+
+    private void Raise(EventHandler? handler)
+    {
+        if (handler == null)
+        {
+            return;
+        }
+        if (_context == null)
+        {
+            handler(this, EventArgs.Empty);
+            return;
+        }
+        _events.Enqueue(handler);
+        if (Interlocked.Exchange(ref _posted, 1) == 0)
+        {
+            _context.Post(_ => RaisePosted(), null);
+        }
+    }
+
+    private void RaisePosted()
+    {
+        do
+        {
+            while (_events.TryDequeue(out var handler))
+            {
+                handler(this, EventArgs.Empty);
+            }
+            Volatile.Write(ref _posted, 0);
+        }
+        while (!_events.IsEmpty && Interlocked.Exchange(ref _posted, 1) == 0);
     }
 }

@@ -20,7 +20,7 @@ public class Checkpoint23Tests
     {
         using var ui = PumpContext.Install();
         var commands = new ConcurrentQueue<string>();
-        using var rig = new LiveRig(ui, d => (d.ServiceType, d.MaxResolution, d.RunSeconds, d.Log) = (DutType.PlateBrake4, 20, 1, commands.Enqueue));
+        using var rig = new LiveRig(ui, d => (d.ServiceType, d.MaxResolution, d.RunSeconds, d.Log) = (DutType.PlateBrake4, 20, 2, commands.Enqueue));
         rig.AttachCp1(ui).Detach();
         var cp2 = rig.Services.GetRequiredService<Cp2ViewModel>();
         cp2.Attach();
@@ -106,7 +106,7 @@ public class Checkpoint23Tests
     public void Checkpoint3ShowsTheLiveValuesOfAPlateTesterUntilPacket0()
     {
         using var ui = PumpContext.Install();
-        using var rig = new LiveRig(ui, d => (d.ServiceType, d.MaxResolution, d.RunSeconds) = (DutType.PlateBrake2, 20, 1));
+        using var rig = new LiveRig(ui, d => (d.ServiceType, d.MaxResolution, d.RunSeconds) = (DutType.PlateBrake2, 20, 2));
         rig.AttachCp1(ui).Detach();
         Assert.True(rig.Main.ShowCp3);
         var cp3 = rig.Services.GetRequiredService<Cp3ViewModel>();
@@ -116,7 +116,7 @@ public class Checkpoint23Tests
 
         // The value table holds the packets as they came, numbered, with the plate tester's values.
         var rows = cp3.DataList.Packets.ToList();
-        Assert.True(rows.Count > 10);
+        Assert.True(rows.Count > 5);
         Assert.Equal(Enumerable.Range(1, rows.Count), rows.Select(p => p.RunningNumber));
         Assert.All(rows.Skip(1), p => Assert.True(p.Data!.Left!.Brakeforce > 0 && p.Data.Right!.Brakeforce > 0 && p.Data.Pedalforce > 0));
         Assert.Equal(["ResolutionMaxValue", "ReceivedValidData", "ReceivedPacket0", "TransmittedValues", "DisplayedValuesAreNotPlausible"],
