@@ -17,12 +17,14 @@ public class SettingsTests
         var file = Path.Combine(Path.GetTempPath(), $"settings-{Guid.NewGuid()}.json");
         try
         {
-            await provider.SaveSettingsAsync(new Settings { FirstName = "Erika", City = "Köln", Language = Language.German, DatabaseVersion = 7 }, file);
+            await provider.SaveSettingsAsync(new Settings { FirstName = "Erika", City = "Köln", Language = Language.German, DatabaseVersion = 7, IsLicensed = true }, file);
             Assert.Contains("\"firstName\"", File.ReadAllText(file));
 
             var read = provider.ReadSettings(file);
             Assert.Equal(("Erika", "Köln", Language.German, 7), (read.FirstName, read.City, read.Language, read.DatabaseVersion));
             Assert.Equal("de-DE", read.GetCulture());
+            // The licence state comes from this run's validation only, never from the file.
+            Assert.False(read.IsLicensed);
 
             var target = new Settings();
             target.Update(await provider.ReadSettingsAsync(file));

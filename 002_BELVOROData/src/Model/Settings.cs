@@ -4,6 +4,7 @@
  * placement, and the DLoc under which the validator's links register with NETMAN. The DI
  * container holds one instance; Update copies a file's values into it.
  */
+using System.Text.Json.Serialization;
 using BELVORO.Data.Enums;
 
 namespace BELVORO.Data.Model
@@ -23,6 +24,11 @@ namespace BELVORO.Data.Model
         public Language Language { get; set; }
         public Mode Mode { get; set; }
         public bool ModeIsEnabled { get; set; }
+        /// <summary>
+        /// The outcome of this run's licence validation; never read from the file, so that no
+        /// settings file can open the program before the validation has answered.
+        /// </summary>
+        [JsonIgnore]
         public bool IsLicensed { get; set; }
         public string Licensee { get; set; } = string.Empty;
         public DateTime LicenseValidUntil { get; set; }
