@@ -45,15 +45,17 @@ public class TempInfrastructure : IInfrastructure
 }
 
 /// <summary>
-/// Keeps the PDF the program would write and open.
+/// Keeps the PDF the program would write and open, and the file name it was given.
 /// </summary>
 public class SavedPdf : ISaveAndViewPdf
 {
-    public MemoryStream? Pdf { get; private set; }
+    public string? FileName { get; private set; }
+    public byte[]? Bytes { get; private set; }
 
     public Task SaveAndView(string filename, string resultFilename, MemoryStream stream)
     {
-        Pdf = stream;
+        FileName = filename;
+        Bytes = stream.ToArray();
         return Task.CompletedTask;
     }
 }

@@ -6,11 +6,10 @@ using System.Text;
 using System.Text.RegularExpressions;
 using BELVORO.Data.Enums;
 using BELVORO.Data.Interfaces;
+using BELVORO.Data.LiveStream;
 using BELVORO.Data.Model;
 using BELVORO.Data.Provider;
 using BELVORO.Data.ViewModel;
-using CyneRa.AwnCore;
-using CyneRa.AwnCore.Interfaces;
 using Microsoft.Extensions.Logging.Abstractions;
 using MvvmGen.Events;
 using UglyToad.PdfPig;
@@ -131,7 +130,7 @@ public class ResultsExportTests
     {
         public TempInfrastructure Infrastructure { get; } = new();
         public RecordingMessageService Messages { get; } = new();
-        public KeptPdf Saved { get; } = new();
+        public SavedPdf Saved { get; } = new();
         public SettingsViewModel Settings { get; }
         public MainWindowViewModel Controller { get; }
         public ResultsViewModel Results { get; }
@@ -142,9 +141,12 @@ public class ResultsExportTests
             var aggregator = new EventAggregator();
             var provider = new SettingsProvider(NullLogger<SettingsProvider>.Instance);
             var database = new NoDatabase();
-            var welvalix = new IdleWelvalix();
-            Settings = new SettingsViewModel(NullLogger<SettingsViewModel>.Instance, Messages, loader, aggregator, new TestDevice(),
-                provider, new NoLicence(), database, database, Infrastructure, new Settings());
+            var settings = new Settings();
+            var device = new TestDevice();
+            // The program's links, never activated: unlicensed, the controller opens none.
+            var welvalix = new WelvalixService(device, settings);
+            Settings = new SettingsViewModel(NullLogger<SettingsViewModel>.Instance, Messages, loader, aggregator, device,
+                provider, new NoLicence(), database, database, Infrastructure, settings);
             Controller = new MainWindowViewModel(NullLogger<MainWindowViewModel>.Instance, new NoNavigation(), loader, aggregator,
                 database, Messages, provider, Infrastructure, database, Settings, welvalix);
             Results = new ResultsViewModel(NullLogger<ResultsViewModel>.Instance, loader, Messages, Infrastructure, Settings,
@@ -197,19 +199,6 @@ public class ResultsExportTests
         };
     }
 
-    sealed class KeptPdf : ISaveAndViewPdf
-    {
-        public string? FileName { get; private set; }
-        public byte[]? Bytes { get; private set; }
-
-        public Task SaveAndView(string filename, string resultFilename, MemoryStream stream)
-        {
-            FileName = filename;
-            Bytes = stream.ToArray();
-            return Task.CompletedTask;
-        }
-    }
-
     sealed class TestDevice : IDevice
     {
         public string SystemInfo => "Linux test host";
@@ -259,14 +248,5 @@ public class ResultsExportTests
         public bool TotalResultEnabled => false;
         public void Init(CheckpointResult[] resultData) { }
         public void UpdateNavigation(bool isLicensed, bool isBgMode, bool isPlateTester, bool dutConnected, bool hasNetman) { }
-    }
-
-    // Services that are never activated (loopback start address).
-    sealed class IdleWelvalix : IWelvalixService
-    {
-        public IAwnService PrimaryService { get; } = new AwnService();
-        public IAwnService SecondaryService { get; } = new AwnService();
-        public IAwnService NotificationService { get; } = new AwnService(AwnService.NotificationService);
-        public string StartAddress => "127.0.0.1";
     }
 }
