@@ -124,29 +124,21 @@ public class DatabaseTests
     }
 
     [Fact]
-    public async Task Checkpoint1ChecksTheDutAgainstTheDatabase()
+    public void Checkpoint1ChecksTheDutAgainstTheDatabase()
     {
-        using var netman = new NetmanServer(0);
-        netman.Start();
-        using var listed = new DeviceUnderTest(port: netman.Port, dLoc: "DUT1");
-        using var unlisted = new DeviceUnderTest(port: netman.Port, dLoc: "DUT2") { Model = "SIM-9" };
-        listed.Online = true;
-        using var sp = TestServices.Create(netman.Port);
-        var settings = sp.GetRequiredService<SettingsViewModel>();
-        // Begins behind the licence check: the state a successful validation would have left.
-        settings.IsLicensed = true;
-        var file = Path.Combine(sp.GetRequiredService<IInfrastructure>().AppDataDirectory, "database-1.blob");
+        using var ui = PumpContext.Install();
+        using var rig = new LiveRig(ui);
+        using var unlisted = new DeviceUnderTest(port: rig.Netman.Port, dLoc: "DUT2") { Model = "SIM-9" };
+        var file = Path.Combine(rig.Services.GetRequiredService<IInfrastructure>().AppDataDirectory, "database-1.blob");
         File.WriteAllBytes(file, Blob(Csv));
-        Assert.True(sp.GetRequiredService<IDatabaseAccess>().LoadDataFromFile(file));
-        var main = sp.GetRequiredService<MainWindowViewModel>();
-        var links = sp.GetRequiredService<IWelvalixService>();
-        var cp1 = sp.GetRequiredService<Cp1ViewModel>();
+        Assert.True(rig.Services.GetRequiredService<IDatabaseAccess>().LoadDataFromFile(file));
+        var settings = rig.Settings;
+        var cp1 = rig.Services.GetRequiredService<Cp1ViewModel>();
         try
         {
-            await Poll.Until(() => links.PrimaryService.ServiceState == CyneRa.AwnCore.AwnServiceState.Connected);
             cp1.Attach();
-            var dut = main.Dut!;
-            await Poll.Until(() => dut.DLoc == "DUT1" && cp1.ComboTypeLabelSelected == "TypeLabelNotListed");
+            var dut = rig.Main.Dut!;
+            Assert.True(ui.RunUntil(() => dut.DLoc == "DUT1" && cp1.ComboTypeLabelSelected == "TypeLabelNotListed"));
             Assert.True(dut is { ManufacturerIsValid: true, ModelIsValid: true, TypeIsValid: true, ProductVersionIsValid: true });
             Assert.Equal(string.Empty, cp1.DutComment);
 
@@ -171,9 +163,9 @@ public class DatabaseTests
 
             // A model the database does not list is marked as such and offers no type label of its own.
             unlisted.Online = true;
-            await Poll.Until(() => netman.LiveStreamServices.Contains("DUT2"));
+            Assert.True(ui.RunUntil(() => rig.Netman.LiveStreamServices.Contains("DUT2")));
             cp1.RefreshDevicesCommand.Execute(null);
-            await Poll.Until(() => cp1.FoundDLocs.Contains("DUT2") && cp1.ComboTypeLabelSelected == "TypeLabelNotListed");
+            Assert.True(ui.RunUntil(() => cp1.FoundDLocs.Contains("DUT2") && cp1.ComboTypeLabelSelected == "TypeLabelNotListed"));
             cp1.SelectedDevice = "DUT2";
             Assert.True(dut is { DLoc: "DUT2", ManufacturerIsValid: true, ModelIsValid: false, TypeIsValid: false, ProductVersionIsValid: false });
             Assert.Equal(["TypeLabelNotListed"], cp1.TypeLabels);
@@ -181,7 +173,6 @@ public class DatabaseTests
         finally
         {
             cp1.Detach();
-            links.PrimaryService.Active = links.SecondaryService.Active = links.NotificationService.Active = false;
         }
     }
 
