@@ -105,7 +105,7 @@ namespace BELVORO.Data.LiveStream
         /// Reads a service info string (format above). Keys that are present are taken over even
         /// when the string as a whole is not valid.
         /// </summary>
-        public DeviceServiceInfo ParseInfo(string infoString)
+        private static DeviceServiceInfo ParseInfo(string infoString)
         {
             var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             var wellFormed = true;

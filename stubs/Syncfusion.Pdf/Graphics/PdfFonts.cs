@@ -69,27 +69,14 @@ namespace Syncfusion.Pdf.Graphics
             m_Family == PdfFontFamily.ZapfDingbats ? ZapfDingbatsToUnicode(text) : text;
 
         // ZapfDingbats draws its own glyphs for the ASCII codes (its built-in encoding); the TrueType font
-        // used in its place holds the same marks at their Unicode code points (Dingbats block).
+        // used in its place holds the same marks at their Unicode code points (Dingbats block), e.g. the report's
+        // check mark "3" at U+2713 and cross "8" at U+2718.
         private static string ZapfDingbatsToUnicode(string text)
         {
             var sb = new StringBuilder(text.Length);
             foreach (var c in text)
             {
-                sb.Append(c switch
-                {
-                    '\u0025' => '\u260E',
-                    '\u002A' => '\u261B',
-                    '\u002B' => '\u261E',
-                    '\u0048' => '\u2605',
-                    '\u006C' => '\u25CF',
-                    '\u006E' => '\u25A0',
-                    '\u0073' => '\u25B2',
-                    '\u0074' => '\u25BC',
-                    '\u0075' => '\u25C6',
-                    '\u0077' => '\u25D7',
-                    > '\u0020' and < '\u007F' => (char)(c - 0x21 + 0x2701),
-                    _ => c
-                });
+                sb.Append(c is > '\u0020' and < '\u007F' ? (char)(c - 0x21 + 0x2701) : c);
             }
 
             return sb.ToString();
