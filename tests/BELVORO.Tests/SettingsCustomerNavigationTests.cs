@@ -63,13 +63,12 @@ public class SettingsCustomerNavigationTests
         var settings = sp.GetRequiredService<SettingsViewModel>();
         var main = sp.GetRequiredService<MainWindowViewModel>();
         var cp1 = sp.GetRequiredService<Cp1ViewModel>();
-        var events = new Listener();
-        sp.GetRequiredService<IEventAggregator>().RegisterSubscriber(events);
+        var languages = new Recorder<LanguageHasChangedEvent>(sp);
         string? culture = null;
         settings.LanguageHasChanged = c => culture = c;
 
         settings.LanguageIndex = (int)Language.German;
-        Assert.Equal(("de-DE", "de-DE"), (culture, events.Culture));
+        Assert.Equal(("de-DE", "de-DE"), (culture, languages.Events[^1].Culture));
 
         // Recurring inspection uses the result slots of checkpoints 2 and 3 only, the assessing body those up to 8.
         settings.ModeIndex = (int)Mode.RecurringInspection;
@@ -121,8 +120,7 @@ public class SettingsCustomerNavigationTests
         using var sp = TestServices.Create();
         var main = sp.GetRequiredService<MainWindowViewModel>();
         var messages = sp.GetRequiredService<RecordingMessageService>();
-        var events = new Listener();
-        sp.GetRequiredService<IEventAggregator>().RegisterSubscriber(events);
+        var navigations = new Recorder<NavigateToEvent>(sp);
         var customer = main.Customer!;
         void Fill() => (customer.CustomerName, customer.Supplement, customer.Street, customer.HouseNumber, customer.Zip, customer.City) =
             ("Garage", "Hall 2", "Main Street", "5", "12345", "Town");
@@ -131,7 +129,7 @@ public class SettingsCustomerNavigationTests
         customer.ClearCommand.Execute(null);
         Assert.All(new[] { customer.CustomerName, customer.Supplement, customer.Street, customer.HouseNumber, customer.Zip, customer.City }, Assert.Empty);
         customer.SkipEntryCommand.Execute(null);
-        Assert.Equal([Checkpoint.ConstitutionAndProtocol1], events.Targets);
+        Assert.Equal([Checkpoint.ConstitutionAndProtocol1], navigations.Events.Select(e => e.Checkpoint));
 
         // Delete/Restart asks before results that were not exported are lost; no keeps everything.
         Fill();
@@ -147,13 +145,13 @@ public class SettingsCustomerNavigationTests
         results.DeleteRestartCommand.Execute(null);
         Assert.Empty(customer.CustomerName);
         Assert.Empty(main.Results[1]!.Items);
-        Assert.Equal(Checkpoint.Customer0, events.Targets[^1]);
+        Assert.Equal(Checkpoint.Customer0, navigations.Events[^1].Checkpoint);
 
         // Exported results go without the question.
         main.ResultsExported = true;
         results.DeleteRestartCommand.Execute(null);
         Assert.Equal(2, messages.Shown.Count);
-        Assert.Equal(3, events.Targets.Count);
+        Assert.Equal(3, navigations.Events.Count);
     }
 
     [Fact]
@@ -204,13 +202,5 @@ public class SettingsCustomerNavigationTests
         Assert.Equal([true, true, false, true, true, true, true, true], Open());
         navigation.UpdateNavigation(true, false, false, true, true);
         Assert.Equal([true, true, false, false, false, false, false, false], Open());
-    }
-
-    private sealed class Listener : IEventSubscriber<NavigateToEvent, LanguageHasChangedEvent>
-    {
-        public List<Checkpoint> Targets { get; } = [];
-        public string? Culture { get; private set; }
-        public void OnEvent(NavigateToEvent e) => Targets.Add(e.Checkpoint);
-        public void OnEvent(LanguageHasChangedEvent e) => Culture = e.Culture;
     }
 }
