@@ -34,7 +34,12 @@ public sealed class DeviceUnderTest : IDisposable
     /// <param name="dLoc">The DLoc the DUT asks NETMAN for.</param>
     public DeviceUnderTest(string netmanAddress = "127.0.0.1", int port = AwnService.DefaultPort, string dLoc = "DUT1")
     {
+        // A device is a machine of its own: its link raises its events on the link's thread, not on the context of
+        // the thread that creates it (in the tests, the validator's).
+        var context = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(null);
         _service = new AwnService(AwnService.LiveStreamService, port, dLoc) { Address = netmanAddress };
+        SynchronizationContext.SetSynchronizationContext(context);
         _service.DataWaitingEvent += OnDataWaiting;
         _service.DisconnectEvent += (_, _) => StopStream();
     }
