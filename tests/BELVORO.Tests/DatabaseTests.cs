@@ -244,25 +244,3 @@ internal sealed class DownloadServer : IDisposable
 
     public void Dispose() => _listener.Close();
 }
-
-/// <summary>Records the events of one type that the program's aggregator delivers.</summary>
-internal sealed class Recorder<T> : MvvmGen.Events.IEventSubscriber<T>
-{
-    public Recorder(IServiceProvider sp) => sp.GetRequiredService<IEventAggregator>().RegisterSubscriber(this);
-    public List<T> Events { get; } = new();
-    public void OnEvent(T eventData) => Events.Add(eventData);
-}
-
-internal static class Poll
-{
-    /// <summary>Waits until the condition holds; fails after the timeout.</summary>
-    public static async Task Until(Func<bool> condition, int timeoutMs = 10000)
-    {
-        var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out");
-            await Task.Delay(20);
-        }
-    }
-}

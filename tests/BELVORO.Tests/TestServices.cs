@@ -12,6 +12,11 @@ using Licensing;
 using Microsoft.Extensions.DependencyInjection;
 using MvvmGen.Events;
 using Platform;
+using Xunit;
+
+// The live checkpoint tests measure packet rates and timings: they run one class at a time, so that they do not
+// share the machine with each other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace BELVORO.Tests;
 
@@ -104,4 +109,26 @@ public sealed class PumpContext : SynchronizationContext, IDisposable
     }
 
     public void Dispose() => SetSynchronizationContext(_previous);
+}
+
+/// <summary>Records the events of one type that the program's aggregator delivers.</summary>
+internal sealed class Recorder<T> : MvvmGen.Events.IEventSubscriber<T>
+{
+    public Recorder(IServiceProvider sp) => sp.GetRequiredService<IEventAggregator>().RegisterSubscriber(this);
+    public List<T> Events { get; } = new();
+    public void OnEvent(T eventData) => Events.Add(eventData);
+}
+
+internal static class Poll
+{
+    /// <summary>Waits until the condition holds; fails after the timeout.</summary>
+    public static async Task Until(Func<bool> condition, int timeoutMs = 10000)
+    {
+        var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            await Task.Delay(20);
+        }
+    }
 }
