@@ -246,6 +246,7 @@ public class ResultsExportTests
         public bool Cp8Enabled => false;
         public bool NetmanEnabled => false;
         public bool TotalResultEnabled => false;
+        public event System.ComponentModel.PropertyChangedEventHandler? PropertyChanged { add { } remove { } }
         public void Init(CheckpointResult[] resultData) { }
         public void UpdateNavigation(bool isLicensed, bool isBgMode, bool isPlateTester, bool dutConnected, bool hasNetman) { }
     }

@@ -121,7 +121,9 @@ public class SettingsCustomerNavigationTests
         var main = sp.GetRequiredService<MainWindowViewModel>();
         var messages = sp.GetRequiredService<RecordingMessageService>();
         var navigations = new Recorder<NavigateToEvent>(sp);
-        var customer = main.Customer!;
+        // The customer page takes the same customer that the main window and the results use.
+        var customer = sp.GetRequiredService<CustomerViewModel>();
+        Assert.Same(main.Customer, customer);
         void Fill() => (customer.CustomerName, customer.Supplement, customer.Street, customer.HouseNumber, customer.Zip, customer.City) =
             ("Garage", "Hall 2", "Main Street", "5", "12345", "Town");
 
@@ -160,6 +162,9 @@ public class SettingsCustomerNavigationTests
         var navigation = new CheckpointNavigation();
         var results = Enumerable.Range(0, 10).Select(i => new CheckpointResult($"{i}")).ToArray();
         navigation.Init(results);
+        // The menu binds through the interface and follows its changes.
+        var changed = new List<string?>();
+        ((ICheckpointNavigation)navigation).PropertyChanged += (_, e) => changed.Add(e.PropertyName);
         bool[] Open() => [navigation.Cp1Enabled, navigation.Cp2Enabled, navigation.Cp3Enabled, navigation.Cp4Enabled,
                           navigation.Cp5Enabled, navigation.Cp6Enabled, navigation.Cp7Enabled, navigation.Cp8Enabled];
         void Finish(int slot, bool passed = true)
@@ -175,6 +180,7 @@ public class SettingsCustomerNavigationTests
         navigation.UpdateNavigation(true, false, false, true, false);
         Assert.Equal([true, false, false, false, false, false, false, false], Open());
         Assert.Equal((true, true, false, CheckpointColor.Default), (navigation.Cp0Enabled, navigation.TotalResultEnabled, navigation.NetmanEnabled, navigation.Cp1Color));
+        Assert.Contains(nameof(navigation.Cp1Enabled), changed);
         navigation.UpdateNavigation(true, false, false, true, true);
         Assert.True(navigation.NetmanEnabled);
 

@@ -38,6 +38,7 @@ public static class TestServices
         services.AddSingleton<ILicensing, LicenseManager>();
         services.AddSingleton<MainWindowViewModel>();
         services.AddSingleton<ITestController>(sp => sp.GetRequiredService<MainWindowViewModel>());
+        services.AddSingleton(sp => sp.GetRequiredService<MainWindowViewModel>().Customer!);
         services.AddSingleton<IInfrastructure, TempInfrastructure>();
         services.AddSingleton<IWelvalixService>(sp =>
         {

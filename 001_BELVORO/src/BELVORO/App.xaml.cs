@@ -209,6 +209,8 @@ namespace BELVORO
 			// Makes ITestController resolve to the very same MainWindowViewModel singleton instead
 			// of creating a second instance.
 			services.AddSingleton<ITestController>(sp => sp.GetRequiredService<MainWindowViewModel>());
+			// The customer page shows the customer that the main window, the results and Delete/Restart use.
+			services.AddSingleton(sp => sp.GetRequiredService<MainWindowViewModel>().Customer!);
 			
 			services.AddSingleton<MainWindow>();
 			

@@ -1,11 +1,13 @@
 /*
- * Which checkpoints the navigation offers, worked out from the results and the test's state.
+ * Which checkpoints the navigation offers, worked out from the results and the test's state; the menu
+ * binds to it and follows its changes.
  */
+using System.ComponentModel;
 using BELVORO.Data.Model;
 
 namespace BELVORO.Data.Interfaces
 {
-    public interface ICheckpointNavigation
+    public interface ICheckpointNavigation : INotifyPropertyChanged
     {
         bool Cp0Enabled { get; }
         bool Cp1Enabled { get; }
