@@ -1,3 +1,4 @@
+using BELVORO.Data.Enums;
 using BELVORO.Data.Interfaces;
 using BELVORO.Data.Model;
 using BELVORO.Data.Tests;
@@ -65,12 +66,23 @@ public class Checkpoint1Tests
     public void ProtocolTestRunsEveryPhaseAgainstTheDevice()
     {
         using var ui = PumpContext.Install();
-        // Three devices on their own NETMANs, run side by side: a conforming one, one with a guideline version the
-        // guideline does not know, and one whose answer to a too high resolution is not -MaxResolution.
+        // Four devices on their own NETMANs, run side by side: a conforming one, one with a guideline version the
+        // guideline does not know, one whose answer to a too high resolution is not -MaxResolution, and a 4-wheel
+        // plate tester (two packets a number, one error reply) in workshop mode with the type database.
         using var good = new LiveRig(ui);
         using var guideline = new LiveRig(ui, d => d.GuidelineVersion = "01.3");
         using var error = new LiveRig(ui, d => d.ErrorValue = -10);
-        var runs = new[] { good, guideline, error }.Select(rig => (Rig: rig, Cp1: rig.AttachCp1(ui))).ToArray();
+        using var plate = new LiveRig(ui, d => (d.ServiceType, d.Model, d.ProductVersion) = (DutType.PlateBrake4, "PLT-2", "2.1"));
+        var file = Path.Combine(plate.Services.GetRequiredService<IInfrastructure>().AppDataDirectory, "database-1.blob");
+        File.WriteAllBytes(file, DatabaseTests.Blob(DatabaseTests.Csv));
+        Assert.True(plate.Services.GetRequiredService<IDatabaseAccess>().LoadDataFromFile(file));
+        plate.Settings.ModeIndex = (int)Mode.RecurringInspection;
+        var runs = new[] { good, guideline, error, plate }.Select(rig => (Rig: rig, Cp1: rig.AttachCp1(ui))).ToArray();
+        // The page offers the type label before the production date; the label is looked up before the date is set.
+        var cp1Plate = runs[3].Cp1;
+        cp1Plate.ComboTypeLabelSelected = "TL-P";
+        (cp1Plate.ProductionYear, cp1Plate.ProductionMonth) = (2021, 6);
+        Assert.Equal((BpsType.Bps2011NewInterface, false), (plate.Main.Dut!.BpsType, plate.Main.Dut.IsExpired));
         foreach (var (_, cp1) in runs)
         {
             Assert.True(cp1.StartProtocolTestCommand.CanExecute(null));
@@ -114,6 +126,9 @@ public class Checkpoint1Tests
         Assert.False(cp1Error.ProtocolPassed);
         var failed = Assert.Single(cp1Error.Result!.Items, i => !i.Valid);
         Assert.Equal(("ResolutionError", "MaxResFailedError"), (failed.Title, failed.Description));
+
+        // The 4-wheel plate tester passes every phase, the error phase with its one reply.
+        Assert.True(cp1Plate.ProtocolPassed, string.Join("; ", cp1Plate.Result!.Items.Where(i => !i.Valid).Select(i => $"{i.Title}: {i.Description}")));
     }
 
     private static readonly List<string> Expected = ["StartStopWorking", "TimeStampValid", "ResTestOK", "MaxResOkError",

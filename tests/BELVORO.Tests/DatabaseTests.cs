@@ -26,7 +26,7 @@ public class DatabaseTests
         Rollerbrake;Stand-in;SIM-1;1.0;TL-A;H-100;01.10.2023;TÜV;;02.10.2023
         Rollerbrake;Stand-in;SIM-1;1.0;TL-B;H-200;01.10.2023;TÜV;01.01.2021;02.10.2023
         Rollerbrake;Stand-in;SIM-1;1.0;TL-C;H-300;01.03.2015;DEKRA;;02.10.2023
-        PlateBrake2;Stand-in;PLT-2;2.1;TL-P;H-400;01.03.2015;DEKRA;;02.10.2023
+        PlateBrake4;Stand-in;PLT-2;2.1;TL-P;H-400;01.03.2015;DEKRA;;02.10.2023
         """;
 
     [Fact]

@@ -319,11 +319,11 @@ public class Cp1Controller
                     Stop();
                 }
                 break;
-            // ResolutionError expects one error reply to the out-of-range request. Such a reply
-            // has no Data, so ParsePacketCount returns -1 and HandleFirst accepts it as the first
-            // packet.
+            // ResolutionError expects one error reply to the out-of-range request, from a
+            // four-wheel device too. Such a reply has no Data, so ParsePacketCount returns -1 and
+            // HandleFirst accepts it as the first packet.
             case ProtocolCheckPhase.ResolutionError:
-                if (packetCount < GetExpectedPacketCount(1))
+                if (packetCount < 1)
                 {
                     break;
                 }

@@ -962,6 +962,10 @@ namespace BELVORO.Data.ViewModel
             {
                 return;
             }
+            // The production date is read below, so an unset month or year becomes 1 first, as in
+            // ProductionDateChanged (the type label may be chosen before the date).
+            TestController.Dut.ProductionMonth = TestController.Dut.ProductionMonth > 0 ? TestController.Dut.ProductionMonth : 1;
+            TestController.Dut.ProductionYear = TestController.Dut.ProductionYear > 0 ? TestController.Dut.ProductionYear : 1;
 
             var services = DatabaseAccess.Get(TestController.Dut.Manufacturer, TestController.Dut.Type.ToString(), TestController.Dut.Model, TestController.Dut.ProductVersion, ComboTypeLabelSelected);
             // After sorting, dbItem is the newest homologation and lastDbItem the oldest; with a

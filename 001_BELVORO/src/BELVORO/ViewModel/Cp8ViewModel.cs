@@ -1,14 +1,16 @@
 /*
  * Runs checkpoint 8, the connection test: after Start the DUT streams for the number of hours set on
- * the page. A one-second DispatcherTimer counts down the remaining time. The test fails when no data
- * arrives for 5 seconds, when a notification reports the DUT gone, or when it is stopped early; it
- * passes when the time runs out with the stream still flowing.
+ * the page; the end of a device's run (packet number 0) starts the stream again. A one-second
+ * DispatcherTimer counts down the remaining time. The test fails when no data arrives for 5 seconds,
+ * when a notification reports the DUT gone, or when it is stopped early; it passes when the time runs
+ * out with the stream still flowing.
  */
 using BELVORO.Data.Enums;
 using BELVORO.Data.Events;
 using BELVORO.Data.Interfaces;
 using BELVORO.Data.LiveStream;
 using BELVORO.Data.Model;
+using BELVORO.Data.Parser;
 using CyneRa.AwnCore;
 using CyneRa.AwnCore.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
@@ -27,6 +29,7 @@ namespace BELVORO.ViewModel;
 [Inject(typeof(IEventAggregator))]
 [Inject(typeof(ITestController))]
 [Inject(typeof(AwnLivestreamController))]
+[Inject(typeof(LiveStreamParser))]
 [Inject(typeof(IResourceLoader))]
 public partial class Cp8ViewModel : ViewModelBase, ICheckpointHandler
 {
@@ -89,6 +92,10 @@ public partial class Cp8ViewModel : ViewModelBase, ICheckpointHandler
 		if (e.Reference.Id == AwnReferenceId.DutData)
 		{
 			lastData = DateTime.Now;
+			if (IsRunning && LiveStreamParser.Parse(e.Data.Data)?.Data?.No == 0)
+			{
+				EnableDut();
+			}
 		}
 	}
 
@@ -160,11 +167,7 @@ public partial class Cp8ViewModel : ViewModelBase, ICheckpointHandler
 		IsRunning = true;
 		StartText = ResourceLoader.GetString("Stop");
 		UpdateCountDown();
-
-		if (TestController.Dut != null)
-		{
-			TestController.SendToNetworkOnPrimary(AwnLivestreamController.CreateCommand(TestController.Dut.DLoc, "start", TestController.Dut.IsOldImplementation, TestController.Target, 1), true);
-		}
+		EnableDut();
 
 		dispatcherTimer.Interval = TimeSpan.FromSeconds(1);
 		dispatcherTimer.Start();
@@ -185,6 +188,14 @@ public partial class Cp8ViewModel : ViewModelBase, ICheckpointHandler
 		else
 		{
 			UpdateCountDown();
+		}
+	}
+
+	private void EnableDut()
+	{
+		if (TestController.Dut != null)
+		{
+			TestController.SendToNetworkOnPrimary(AwnLivestreamController.CreateCommand(TestController.Dut.DLoc, "start", TestController.Dut.IsOldImplementation, TestController.Target, 1), true);
 		}
 	}
 
