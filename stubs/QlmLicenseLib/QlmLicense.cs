@@ -1,10 +1,15 @@
 // Stand-in for QlmLicenseLib's QlmLicense. It stands in for a licence server that ALWAYS REFUSES:
 // every validation and activation fails and release fails; no key, setting, date or class makes it
-// pass. The answers only tell apart why a request was refused.
+// pass. The answers only tell apart why a request was refused. The key store keeps an activation
+// key and its computer key in a small file in the user's application data folder; kept keys are
+// validated and refused like any other.
 namespace QlmLicenseLib;
 
 public class QlmLicense
 {
+    private static readonly string KeysFile = Path.Combine(
+        Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "QlmLicenseLib", "keys.txt");
+
     // Never raised: no licence ever validates here, so none can outlast its offline period.
 #pragma warning disable CS0067
     public event EventHandler<OfflinePeriodExceeded_EventArgs>? OfflinePeriodExceeded;
@@ -57,6 +62,33 @@ public class QlmLicense
         errorCode = EServerErrorCode.LicenseInvalid;
         message = "The licence server refused to release the licence.";
         return false;
+    }
+
+    /// <summary>Reads the kept keys; without kept keys both stay as they are.</summary>
+    public void ReadKeys(ref string activationKey, ref string computerKey)
+    {
+        if (File.Exists(KeysFile))
+        {
+            var keys = File.ReadAllLines(KeysFile);
+            activationKey = keys.ElementAtOrDefault(0) ?? string.Empty;
+            computerKey = keys.ElementAtOrDefault(1) ?? string.Empty;
+        }
+    }
+
+    /// <summary>Keeps the keys for the next start.</summary>
+    public void StoreKeys(string activationKey, string computerKey)
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(KeysFile)!);
+        File.WriteAllLines(KeysFile, [activationKey, computerKey]);
+    }
+
+    /// <summary>Forgets the kept keys.</summary>
+    public void DeleteKeys()
+    {
+        if (File.Exists(KeysFile))
+        {
+            File.Delete(KeysFile);
+        }
     }
 
     /// <summary>Sends usage data for a computer to the server; refused.</summary>

@@ -47,6 +47,29 @@ public class LicensingTests
     }
 
     [Fact]
+    public async Task KeysKeptFromAnEarlierRunAreValidatedAtStartAndRefused()
+    {
+        var store = new QlmLicenseLib.QlmLicense();
+        store.StoreKeys("ABCD-EFGH-IJKL", "COMPUTER-KEY");
+        try
+        {
+            using var sp = Create();
+            var settings = sp.GetRequiredService<SettingsViewModel>();
+            settings.Update();
+            await Poll.Until(() => settings.DatabaseUpdateResult != string.Empty);
+
+            // The server saw both keys and refused the licence (without them it answers "no licence key").
+            var licensing = sp.GetRequiredService<ILicensing>();
+            Assert.Equal(LicenseState.Invalid, licensing.LicenseState);
+            Assert.Equal((false, licensing.LastMessage), (settings.IsLicensed, settings.LicenseState));
+        }
+        finally
+        {
+            store.DeleteKeys();
+        }
+    }
+
+    [Fact]
     public async Task ActivationNeedsProfileAndKeyAndIsRefused()
     {
         using var sp = Create();

@@ -2,8 +2,9 @@
  * The licence client that LicenseManager creates and drives, written from LicenseManager's calls
  * over QlmLicenseLib's QlmLicense. It keeps the keys of the last valid licence and the answer of the
  * last validation, from which the trial, disabled and invalid flags, the licensee and the expiry are
- * read. Nothing here lets a licence pass that the library does not pass; the keys are held in memory
- * only.
+ * read. Nothing here lets a licence pass that the library does not pass. The keys outlive a restart
+ * in the library's key store: read for the startup validation, stored after an online activation,
+ * deleted when the licence is released or reset.
  */
 using QlmLicenseLib;
 
@@ -50,6 +51,7 @@ namespace Licensing
 
         public bool ValidateLicenseAtStartup(ELicenseBinding binding, ref bool needsActivation, ref string message)
         {
+            _license.ReadKeys(ref _activationKey, ref _computerKey);
             return ValidateLicense(_activationKey, _computerKey, _license.GetComputerID(binding), ref needsActivation, ref message);
         }
 
@@ -75,6 +77,10 @@ namespace Licensing
             var activated = _license.ActivateLicense(activationKey, computerId, out var computerKey, out var error, out message);
             internetRequired = !activated && error == EServerErrorCode.ServerNotReachable;
             _activatedComputerKey = activated ? computerKey : string.Empty;
+            if (activated)
+            {
+                _license.StoreKeys(activationKey, computerKey);
+            }
             return activated;
         }
 
@@ -94,9 +100,10 @@ namespace Licensing
             return _license.PublishAnalytics(computerId, userName, os, userEmail, out _);
         }
 
-        /// <summary>Forgets the kept licence and the last answer.</summary>
+        /// <summary>Forgets the kept licence, its stored keys and the last answer.</summary>
         public void ResetLicense()
         {
+            _license.DeleteKeys();
             _activationKey = string.Empty;
             _computerKey = string.Empty;
             _activatedComputerKey = string.Empty;
