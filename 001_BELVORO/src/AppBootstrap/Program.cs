@@ -68,8 +68,14 @@ namespace AppBootstrap
             redirectEventHandle = CreateEvent(IntPtr.Zero, true, false, String.Empty);
             System.Threading.Tasks.Task.Run(() =>
             {
-                keyInstance.RedirectActivationToAsync(args).AsTask().Wait();
-                SetEvent(redirectEventHandle);
+                try
+                {
+                    keyInstance.RedirectActivationToAsync(args).AsTask().Wait();
+                }
+                finally
+                {
+                    SetEvent(redirectEventHandle);
+                }
             });
             uint handleIndex;
             _ = CoWaitForMultipleObjects(CWMO_DEFAULT, uint.MaxValue, 1, [redirectEventHandle], out handleIndex);
