@@ -35,8 +35,8 @@ namespace BELVORO.Adapter
                 var info = await GetDbVersionInfo(new Uri(infoUrl));
                 info.LocalFile = Path.Combine(databaseDirectory, $"{RunDic(72580)}{info.Version}{RunDic(72602)}");
 
-                if (((!info.LastStatus.HasValue &&
-                    !string.IsNullOrEmpty(info.Url) &&
+                if (!string.IsNullOrEmpty(info.Url) &&
+                    ((!info.LastStatus.HasValue &&
                     info.Version > currentVersion) || !File.Exists(info.LocalFile) || forceDownload) &&
                     await ExcludeConfiguration(new Uri(info.Url!), info))
                 {
