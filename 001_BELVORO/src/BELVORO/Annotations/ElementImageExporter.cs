@@ -17,24 +17,42 @@ namespace BELVORO.Annotations
             try
             {
                 var renderTargetBitmap = new RenderTargetBitmap();
+                var restore = new List<Action>();
                 if(element is Grid g)
                 {
                     var b = new SolidColorBrush(Microsoft.UI.Colors.White);
+                    var oldTheme = g.RequestedTheme;
+                    var oldBackground = g.Background;
+                    restore.Add(() => { g.RequestedTheme = oldTheme; g.Background = oldBackground; });
                     g.RequestedTheme = ElementTheme.Light;
                     g.Background = b;
                     foreach (var child in g.Children)
                     {
                         if (child is RadCartesianChart chart)
                         {
+                            var oldChartBackground = chart.Background;
+                            restore.Add(() => chart.Background = oldChartBackground);
                             chart.Background = b;
                         }
                         if (child is Telerik.UI.Xaml.Controls.Primitives.RadLegendControl legend)
                         {
+                            var oldLegendBackground = legend.Background;
+                            restore.Add(() => legend.Background = oldLegendBackground);
                             legend.Background = b;	
                         }
                     }
                 }
-                await renderTargetBitmap.RenderAsync(element);
+                try
+                {
+                    await renderTargetBitmap.RenderAsync(element);
+                }
+                finally
+                {
+                    foreach (var r in restore)
+                    {
+                        r();
+                    }
+                }
                 var pixelBuffer = await renderTargetBitmap.GetPixelsAsync();
                 var pixels = pixelBuffer.ToArray();
 
