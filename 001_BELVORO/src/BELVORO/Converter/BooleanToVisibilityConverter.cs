@@ -36,7 +36,7 @@ namespace BELVORO.Converter
         [MethodImpl(MethodImplOptions.NoInlining)]
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo language)
         {
-            bool invert = parameter != null ? (bool)parameter : false;
+            bool invert = parameter != null ? System.Convert.ToBoolean(parameter) : false;
 
             // Anything that is not a Visibility reads as false before the optional inversion by
             // the parameter.
