@@ -17,10 +17,14 @@ internal static class ClientComparatorDescriptor
         {
             // Render the UIElement to a bitmap
             var renderTargetBitmap = new RenderTargetBitmap();
+            var restore = new List<Action>();
             //...but we only need luminosity -> force the background color white?
             if (element is Grid grid)
             {
                 var whiteBrush = new SolidColorBrush(Microsoft.UI.Colors.White);
+                var originalTheme = grid.RequestedTheme;
+                var originalBackground = grid.Background;
+                restore.Add(() => { grid.RequestedTheme = originalTheme; grid.Background = originalBackground; });
                 grid.RequestedTheme = ElementTheme.Light;
                 grid.Background = whiteBrush;
 
@@ -29,16 +33,27 @@ internal static class ClientComparatorDescriptor
                 {
                     if (childElement is RadCartesianChart cartesianChart)
                     {
+                        var originalChartBackground = cartesianChart.Background;
+                        restore.Add(() => cartesianChart.Background = originalChartBackground);
                         cartesianChart.Background = whiteBrush;
                     }
                     else if (childElement is RadLegendControl legendControl)
                     {
+                        var originalLegendBackground = legendControl.Background;
+                        restore.Add(() => legendControl.Background = originalLegendBackground);
                         legendControl.Background = whiteBrush;
                     }
                 }
             }
 
-            await renderTargetBitmap.RenderAsync(element);
+            try
+            {
+                await renderTargetBitmap.RenderAsync(element);
+            }
+            finally
+            {
+                foreach (var action in restore) action();
+            }
 
             // Copy the rendered pixels to a buffer
             var pixelBuffer = await renderTargetBitmap.GetPixelsAsync();
