@@ -39,9 +39,10 @@ public sealed partial class Checkpoint2 : global::Microsoft.UI.Xaml.Controls.Pag
         // Collapsed, unlike Hidden, gives the second axle's space back to the layout.
         bottomBorder.Visibility = viewModel.SecondAxleVisible ? Visibility.Visible : Visibility.Collapsed;
         ApplyResult(viewModel.Result);
-        // Only the first radio's checked state is set from the flag. Both radios share the same
+        // Each radio's checked state is set from the flag. Both radios share the same
         // enabled flag, so the question is locked or unlocked as a whole.
         firstRadio.IsChecked = viewModel.ValuesArePlausible;
+        secondRadio.IsChecked = !viewModel.ValuesArePlausible;
         firstRadio.IsEnabled = viewModel.QuestionEnabled;
         secondRadio.IsEnabled = viewModel.QuestionEnabled;
         goodBadAccept.IsValid = viewModel.Passed;
