@@ -49,9 +49,9 @@ namespace BELVORO.Pages
         }
         private void ListLoad()
         {
-            // If eventList is null, the lifted comparison null <= 0 is false, so nothing is
+            // If eventList is null, it counts as empty, so the data is
             // loaded.
-            if (ViewModel._checkpointList.eventList?.Count <= 0)
+            if ((ViewModel._checkpointList.eventList?.Count ?? 0) <= 0)
             {
                 ViewModel.GetData();
                 ViewModel._checkpointList.GetExportGridDatas();
@@ -62,10 +62,9 @@ namespace BELVORO.Pages
 
         private void childgridView_Loaded(object sender, RoutedEventArgs e)
         {
-            // An empty list triggers a load and leaves the program grid showing. A non-empty list
-            // switches to the event grid, and so does a null list, because the comparison is
-            // false.
-            if (ViewModel._checkpointList.eventList?.Count <= 0)
+            // An empty or null list triggers a load and leaves the program grid showing. A
+            // non-empty list switches to the event grid.
+            if ((ViewModel._checkpointList.eventList?.Count ?? 0) <= 0)
             {
                 ListLoad();
             }
