@@ -77,13 +77,19 @@ class Program
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void RedirectActivationTo(AppActivationArguments args, AppInstance keyInstance)
     {
-      // The manual-reset event starts unsignaled and is signaled only after redirection completes.
+      // The manual-reset event starts unsignaled and is signaled only after redirection completes or fails.
       redirectEventHandle = CreateEvent(IntPtr.Zero, true, false, string.Empty);
       // Redirection runs off the STA thread, so this thread only waits.
       Task.Run(() =>
       {
-        keyInstance.RedirectActivationToAsync(args).AsTask().Wait();
-        SetEvent(redirectEventHandle);
+        try
+        {
+          keyInstance.RedirectActivationToAsync(args).AsTask().Wait();
+        }
+        finally
+        {
+          SetEvent(redirectEventHandle);
+        }
       });
 
       uint waitFlags = 0;
