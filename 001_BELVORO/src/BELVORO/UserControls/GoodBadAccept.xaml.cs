@@ -19,7 +19,17 @@ namespace BELVORO.UserControls
         /// <summary>
         /// Default false means nothing is accepted.
         /// </summary>
-        public static readonly DependencyProperty AcceptProperty = DependencyProperty.Register("Accept", typeof(bool), typeof(GoodBadAccept), new PropertyMetadata(false));
+        public static readonly DependencyProperty AcceptProperty = DependencyProperty.Register("Accept", typeof(bool), typeof(GoodBadAccept), new PropertyMetadata(false, OnAcceptChanged));
+
+        private static void OnAcceptChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var control = (GoodBadAccept)d;
+            // An accepted item uses the accept brush, so a good marker reached through Accept
+            // can look different from one reached through IsValid.
+            control.GoodColor = (bool)e.NewValue ? control.acceptBrush : control.defaultBrush;
+            control.OnPropertyChanged(nameof(IsGoodVisible));
+            control.OnPropertyChanged(nameof(IsBadVisible));
+        }
 
         string acceptText;
         bool isValid;
@@ -41,11 +51,6 @@ namespace BELVORO.UserControls
             set
             {
                 SetValue(AcceptProperty, value);
-                // An accepted item uses the accept brush, so a good marker reached through Accept
-                // can look different from one reached through IsValid.
-                GoodColor = value ? acceptBrush : defaultBrush;
-                OnPropertyChanged(nameof(IsGoodVisible));
-                OnPropertyChanged(nameof(IsBadVisible));
             }
         }
 
