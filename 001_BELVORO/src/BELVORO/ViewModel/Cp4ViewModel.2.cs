@@ -278,7 +278,7 @@ namespace BELVORO.ViewModel
 						CheckStreamIsRunning();
 						if( m_StartRequestCount++ > 5 )
 						{
-							ReconnectCountDownText = string.Format( m_Loader.GetString( "ConnectionEstablishment" ), CountDownUntilReconnect );
+							ReconnectCountDownText = string.Format( m_Loader.GetString( "WaitForReconnect" ), CountDownUntilReconnect );
 							AddNewCheckpointItem( new CheckpointItem( m_Loader.GetString( "ConnectionBreak" ), m_Loader.GetString( "TimeoutAfterStart" ), false, false, true ) );
 							EvaluateResult();
 						}
@@ -286,7 +286,8 @@ namespace BELVORO.ViewModel
 			        break;
 
 				case ConnectionEstablishmentState.Finished:
-					EvaluateResult();
+					if( IsRunning )
+						EvaluateResult();
 					break;
 			}
 
