@@ -426,7 +426,7 @@ public partial class Cp4ViewModel : ViewModelBase, ICheckpointHandler
                     // them, about once a second while the timer runs.
                     if (m_Counter++ > 5)
                     {
-                        ReconnectCountDownText = String.Format(resLoader.GetString("ConnectionEstablishment"), CountDownUntilReconnect);
+                        ReconnectCountDownText = String.Format(resLoader.GetString("WaitForReconnect"), CountDownUntilReconnect);
                         addCheckpointItem(new CheckpointItem(resLoader.GetString("ConnectionBreak"), resLoader.GetString("TimeoutAfterStart"), false));
                         expectAnotherCommandForConnection();
                     }
@@ -437,8 +437,11 @@ public partial class Cp4ViewModel : ViewModelBase, ICheckpointHandler
             case ConnectionEstablishmentState.ConnectionEstablishment_Finished:
             {
                 // The success path leaves the timer running, so the next tick lands here and ends
-                // the run. Each later evaluation in this phase publishes the finish event again.
-                expectAnotherCommandForConnection();
+                // the run. Later evaluations in this phase change nothing.
+                if (IsRunning)
+                {
+                    expectAnotherCommandForConnection();
+                }
                 break;
             }
         }
