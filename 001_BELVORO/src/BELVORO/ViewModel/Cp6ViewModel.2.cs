@@ -563,7 +563,8 @@ namespace BELVORO.ViewModel
 
                 case RouterChangeState.Finished:
 
-                    RunTestFinished();
+                    if (IsRunning)
+                        RunTestFinished();
 
                     if (!WelvalixService.PrimaryService.Active)
                     {
