@@ -33,7 +33,11 @@ internal class CallbackAttr : BELVORO.Data.Interfaces.IDatabaseUpdate
 
             if (info.LastStatus is null && (!string.IsNullOrEmpty(info.Url) && info.Version > currentVersion || !System.IO.File.Exists(info.LocalFile)) || forceDownload)
             {
-                if (await AssetIdentifier(new Uri(info.Url), info))
+                if (string.IsNullOrEmpty(info.Url))
+                {
+                    _StatusAttr.LogError("Update info does not contain a download URL");
+                }
+                else if (await AssetIdentifier(new Uri(info.Url), info))
                 {
                     info.Updated = true;
                 }
