@@ -56,9 +56,16 @@ namespace DatabaseUpdate
                 if ((info.LastStatus == null && !string.IsNullOrEmpty(info.Url) && info.Version > currentVersion
                     || !File.Exists(info.LocalFile)) || forceDownload)
                 {
-                    if (await DownloadDatabase(new Uri(info.Url), info))
+                    if (!string.IsNullOrEmpty(info.Url) && await DownloadDatabase(new Uri(info.Url), info))
                     {
                         info.Updated = true;
+                    }
+                    else
+                    {
+                        info.Version = currentVersion;
+                        info.LocalFile = Path.Combine(
+                            databaseDirectory,
+                            $"database-{currentVersion}.blob");
                     }
                 }
 
@@ -80,7 +87,7 @@ namespace DatabaseUpdate
                         Version = currentVersion,
                         LocalFile = Path.Combine(
                             databaseDirectory,
-                            $"database-{currentVersion}.csv"),
+                            $"database-{currentVersion}.blob"),
                     };
                 }
                 else
@@ -101,7 +108,7 @@ namespace DatabaseUpdate
                 Version = currentVersion,
                 LocalFile = Path.Combine(
                     databaseDirectory,
-                    $"database-{currentVersion}.csv"),
+                    $"database-{currentVersion}.blob"),
             };
         }
 
