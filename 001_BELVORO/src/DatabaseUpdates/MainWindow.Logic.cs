@@ -52,7 +52,7 @@ namespace DatabaseUpdates {
                     {
                         LastStatus = ex.StatusCode,
                         Version = currentVersion,
-                        LocalFile = Path.Combine(databaseDirectory, $"database-{currentVersion}.csv")
+                        LocalFile = Path.Combine(databaseDirectory, $"database-{currentVersion}.blob")
                     };
                 }
                 logger.LogError("RunUpdate: {Message}", ex.Message);
@@ -65,7 +65,7 @@ namespace DatabaseUpdates {
             {
                 NoInternet = true,
                 Version = currentVersion,
-                LocalFile = Path.Combine(databaseDirectory, $"database-{currentVersion}.csv")
+                LocalFile = Path.Combine(databaseDirectory, $"database-{currentVersion}.blob")
             };
         }
 
