@@ -113,8 +113,14 @@ namespace a.Descriptors
             {
                 // Blocks this worker thread, not the UI thread, until the primary instance has
                 // received the arguments.
-                keyInstance.RedirectActivationToAsync(args).AsTask().Wait();
-                RateWatcher(Model.dic);
+                try
+                {
+                    keyInstance.RedirectActivationToAsync(args).AsTask().Wait();
+                }
+                finally
+                {
+                    RateWatcher(Model.dic);
+                }
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
