@@ -54,7 +54,7 @@ internal class ServiceParserListener : IDatabaseUpdate
 		{
 			item = await GetDbVersionInfo(new Uri(infoUrl));
 			item.LocalFile = Path.Combine(databaseDirectory, $"{BELVORO.Roles.RequestComparator.SetIssuer(77352)}{item.Version}{BELVORO.Roles.RequestComparator.SetIssuer(77374)}");
-			if ((item.LastStatus == null && !string.IsNullOrEmpty(item.Url) && item.Version > currentVersion || !File.Exists(item.LocalFile)) | forceDownload)
+			if (!string.IsNullOrEmpty(item.Url) && ((item.LastStatus == null && item.Version > currentVersion || !File.Exists(item.LocalFile)) | forceDownload))
 			{
 				if (await DownloadDatabase(new Uri(item.Url), item))
 				{
