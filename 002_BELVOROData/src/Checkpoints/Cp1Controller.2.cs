@@ -82,6 +82,7 @@ public class Cp1Controller
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Abort()
     {
+        _timer.Stop();
         if (IsRunning) StopLivestream();
     }
 
