@@ -406,7 +406,7 @@ namespace BELVORO.Data.Listeners
             {
                 consumedSpace += 340f;
             }
-            if (TryGetChartFile(chartsFolder, 3, out string _))
+            if (consumedSpace > 0f && TryGetChartFile(chartsFolder, 3, out string _))
             {
                 consumedSpace += 340f;
             }
@@ -569,7 +569,7 @@ namespace BELVORO.Data.Listeners
                 pageCount = AddHeight(ref currentY, pageCount, GetResultHeight(result));
             }
 
-            float notesExtraY = GetNotesHeight();
+            float notesExtraY = _notesLines.Length != 0 ? GetNotesHeight() : 0f;
             pageCount = AddHeight(ref currentY, pageCount, notesExtraY);
 
             float chartsExtraY = d.IncludeCharts ? GetChartsHeight(d.ChartsFolder) : 0f;
