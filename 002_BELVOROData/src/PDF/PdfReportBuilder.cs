@@ -84,8 +84,8 @@ internal class PdfReportBuilder
 
     private void DrawCharts(PdfGraphics graphics, ObservableCollection<CheckpointResult> results, string chartsFolder)
     {
-        // Only the first title in each array is used, so a chart is drawn only if at least one
-        // result title starts with the matching digit.
+        // Only the first title in each array is used; a chart whose array is empty is drawn
+        // without a title.
         CheckpointResult[] firstResults = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(results, (CheckpointResult r) => r.Title.StartsWith("2")));
         CheckpointResult[] secondResults = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(results, (CheckpointResult r) => r.Title.StartsWith("3")));
         if (TryGetChartFile(chartsFolder, 2, out var chartFile))
@@ -97,7 +97,7 @@ internal class PdfReportBuilder
                 graphics = AddPage();
             }
             graphics.DrawRectangle(titleBrush, new RectangleF(new PointF(40f, currentY), new SizeF(pageWidth - 80f, 13f)));
-            graphics.DrawString(firstResults[0].Title, titleFont, PdfBrushes.Black, 40f, currentY);
+            graphics.DrawString(firstResults.Length > 0 ? firstResults[0].Title : string.Empty, titleFont, PdfBrushes.Black, 40f, currentY);
             currentY += 15f;
             PdfBitmap chartBitmap;
             using (FileStream stream = File.OpenRead(chartFile))
@@ -118,7 +118,7 @@ internal class PdfReportBuilder
                     graphics = AddPage();
                 }
                 graphics.DrawRectangle(titleBrush, new RectangleF(new PointF(40f, currentY), new SizeF(pageWidth - 80f, 13f)));
-                graphics.DrawString(secondResults[0].Title, titleFont, PdfBrushes.Black, 40f, currentY);
+                graphics.DrawString(secondResults.Length > 0 ? secondResults[0].Title : string.Empty, titleFont, PdfBrushes.Black, 40f, currentY);
                 currentY += 15f;
                 PdfBitmap chartBitmap2;
                 using (FileStream stream2 = File.OpenRead(chartFile2))
@@ -232,6 +232,10 @@ internal class PdfReportBuilder
         {
             throw new System.ArgumentNullException("SigningCertificate", "certificate can not be null");
         }
+        if (currentY + 42f + 30f > pageHeight)
+        {
+            AddPage();
+        }
         PdfCertificate certificate = new PdfCertificate(args.SigningCertificate);
         // Signs the last page, index pageCount minus one, so CountPages must agree with the pages
         // actually added.
@@ -275,7 +279,7 @@ internal class PdfReportBuilder
         {
             height += 340f;
         }
-        if (TryGetChartFile(chartsFolder, 3, out chartFile))
+        if (height > 0f && TryGetChartFile(chartsFolder, 3, out chartFile))
         {
             height += 340f;
         }
@@ -391,7 +395,7 @@ internal class PdfReportBuilder
             float resultHeight = GetResultHeight(result);
             pages = AddHeight(ref y, pages, resultHeight);
         }
-        float notesHeight = GetNotesHeight();
+        float notesHeight = noteLines.Length != 0 ? GetNotesHeight() : 0f;
         pages = AddHeight(ref y, pages, notesHeight);
         float chartsHeight = (args.IncludeCharts ? GetChartsHeight(args.ChartsFolder) : 0f);
         pages = AddHeight(ref y, pages, chartsHeight);
@@ -448,7 +452,7 @@ internal class PdfReportBuilder
                     break;
                 }
                 list.Add(text.Substring(0, breakIndex));
-                text = text.Substring(breakIndex + 1);
+                text = text.Substring(text[breakIndex] == ' ' ? breakIndex + 1 : breakIndex);
             }
             list.Add(text);
         }
