@@ -73,6 +73,7 @@ namespace PdfReporting
                 g.DrawImage(image, LeftX, curTableY, PageWidth - (2 * LeftX), ChartSectionH);
                 curTableY += ChartSectionH + 15;
                 image.Dispose();
+            }
 
                 if (File.Exists(Path.Combine(graphicsFolder, "chart3.png")))
                 {
@@ -90,7 +91,6 @@ namespace PdfReporting
                     curTableY += ChartSectionH + 15;
                     image2.Dispose();
                 }
-            }
         }
 
         private PdfGraphics DrawNotes(PdfGraphics g, string title)
@@ -186,6 +186,7 @@ namespace PdfReporting
                 cert = new PdfCertificate(args.SigningCertificate);
 
             float ratio = 42;
+            if (curTableY + SignatureH + BottomMargin > PageHeight) CreateContentPage();
             PdfSignature signature = new PdfSignature(pdf!, pdf.Pages[exportLength - 1], cert, "Signature");
 
             PdfBitmap bitmap;
@@ -343,7 +344,7 @@ namespace PdfReporting
             if (string.IsNullOrEmpty(notes))
                 return lines.ToArray();
 
-            string[] parts = notes.Split('\r');
+            string[] parts = notes.Replace("\r\n", "\r").Split('\r');
             if (parts.Length == 1)
                 parts = notes.Split('\n');
 
