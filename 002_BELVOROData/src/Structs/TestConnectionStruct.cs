@@ -356,7 +356,7 @@ namespace BELVORO.Data.Structs
             }
             foreach (string part in parts)
             {
-                string line = part;
+                string line = part.StartsWith("\n") ? part.Substring(1) : part;
                 while (line.Length > MaxLineLength)
                 {
                     int breakIndex = MaxLineLength;
