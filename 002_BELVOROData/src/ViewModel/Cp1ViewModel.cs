@@ -624,6 +624,7 @@ namespace BELVORO.Data.ViewModel
                 TestController.Dut.ManufacturerIsValid = items.Length != 0;
                 items = items.Where(x => x.Model == TestController.Dut.Model).ToArray();
                 TestController.Dut.ModelIsValid = items.Length != 0;
+                TestController.Dut.TypeIsValid = false;
                 foreach (DatabaseItem item in items)
                 {
                     if (item.ServiceType.Equals(TestController.Dut.Type.ToString(), StringComparison.InvariantCultureIgnoreCase))
