@@ -374,10 +374,10 @@ namespace BELVORO.Data.ViewModel
             _dataList1.Reset();
             _dataList2.Reset();
             _dataValid = true;
-            _currentValues = new LiveStreamPacket();
-            _currentValues2 = new LiveStreamPacket();
+            CurrentValues = new LiveStreamPacket();
+            CurrentValues2 = new LiveStreamPacket();
             _plausibilityItem = null;
-            _weightMax = 5000;
+            WeightMax = 5000;
             _lastPackageNo = 0;
             ShowTotalResult = false;
             ShowBrakePanel = true;
@@ -513,6 +513,7 @@ namespace BELVORO.Data.ViewModel
             if (dut != null && dut.IsOldImplementationAccepted && !dut.IsPlateTester)
             {
                 FinishMeasurement(false, null);
+                return;
             }
             else
             {
