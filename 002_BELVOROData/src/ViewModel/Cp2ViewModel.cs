@@ -534,9 +534,9 @@ namespace BELVORO.Data.ViewModel
             // ResetValues stops any stream that is still running and clears the results before the
             // new start command is sent.
             ResetValues();
-            // Goes through the property, so the view is notified and the generated setter calls
-            // SetResult when the value changes.
-            ValuesArePlausible = false;
+            // Writes the backing field, so SetResult is not called, and notifies the view itself.
+            _valuesArePlausible = false;
+            OnPropertyChanged(nameof(ValuesArePlausible));
 
             // Both axle displays get the same initialised packet as placeholder values until data
             // arrives.
