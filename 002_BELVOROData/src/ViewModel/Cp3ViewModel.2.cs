@@ -163,7 +163,7 @@ public partial class  Cp3ViewModel : ViewModelBase, ICheckpointHandler
             var parsedData = LiveStreamParser.Parse(data);
             if (parsedData?.Data == null)
             {
-                SetError(null, data);
+                AddStreamData(data, parsedData);
                 return;
             }
 
@@ -653,7 +653,7 @@ public partial class  Cp3ViewModel : ViewModelBase, ICheckpointHandler
             AddResult(new CheckpointItem(ResourceLoader.GetString("FaultyXmlPaket"), wire, false, false, false));
         }
 
-        // Null for packets that parsed to nothing, in which case there is no exception text to
+        // Null when no exception is passed, in which case there is no exception text to
         // log.
         if (e != null)
         {
