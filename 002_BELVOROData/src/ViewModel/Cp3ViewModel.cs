@@ -361,11 +361,11 @@ namespace BELVORO.Data.ViewModel
                     _BRAKING = packet.Data.Left.Brakeforce > 0;
                 }
 
-                // The right wheel is checked last, so it wins when both sides are present.
-                // Example: left brake force 120 and right 0 give _BRAKING false.
+                // When both sides are present, brake force on either wheel counts.
+                // Example: left brake force 120 and right 0 give _BRAKING true.
                 if (packet.Data.Right is not null)
                 {
-                    _BRAKING = packet.Data.Right.Brakeforce > 0;
+                    _BRAKING = packet.Data.Right.Brakeforce > 0 || (packet.Data.Left is not null && packet.Data.Left.Brakeforce > 0);
                 }
 
                 // Only the first packet numbered 0 in a run reaches ValidationCallBack and ends
