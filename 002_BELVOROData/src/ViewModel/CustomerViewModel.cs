@@ -15,7 +15,7 @@ namespace BELVORO.Data.ViewModel;
 
 [ViewModel]
 [Inject(typeof(IEventAggregator))]
-public class CustomerViewModel : ViewModelBase
+public partial class CustomerViewModel : ViewModelBase
 {
     [Property] string customerName;
     [Property] string supplement;
