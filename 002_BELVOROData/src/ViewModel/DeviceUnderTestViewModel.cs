@@ -166,13 +166,13 @@ namespace BELVORO.Data.ViewModel
         }/* SetIsValid*/
         public void Reset()
         {
-            invalidLabel = string.Empty;
-            guidelineVersionConfirmation = false;
-            manufacturerConfirmation = false;
-            maxResolutionConfirmation = false;
-            modelConfirmation = false;
-            productVersionConfirmation = false;
-            typeConfirmation = false;
+            InvalidLabel = string.Empty;
+            GuidelineVersionConfirmation = false;
+            ManufacturerConfirmation = false;
+            MaxResolutionConfirmation = false;
+            ModelConfirmation = false;
+            ProductVersionConfirmation = false;
+            TypeConfirmation = false;
             IsValid = false;
             TypeLabel = string.Empty;
             Id = string.Empty;
