@@ -561,7 +561,7 @@ namespace BELVORO.Data.ViewModel
         {
             NetmanNotificationIsWorking = false;
 
-            Logger.LogWarning("NotificationService: {reason}", WelvalixService.SecondaryService.Active ? "Lost connection while active" : "Disconnected");
+            Logger.LogWarning("NotificationService: {reason}", WelvalixService.NotificationService.Active ? "Lost connection while active" : "Disconnected");
         }
 
         private void WelvalixService_SecondaryService_ConnectEvent(object? sender, EventArgs e)
