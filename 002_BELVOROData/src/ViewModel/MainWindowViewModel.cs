@@ -68,6 +68,7 @@ public partial class MainWindowViewModel : ITestController,
   /// exactly one reconnect attempt.
   /// </summary>
   private readonly System.Timers.Timer _reconnectTimer = new(1000);
+  private bool _handlersAttached;
   /// <summary>
   /// Set to the primary service's DLoc each time EnableConnections activates the primary service.
   /// </summary>
@@ -358,7 +359,12 @@ public partial class MainWindowViewModel : ITestController,
       Logger.LogDebug("enable asanetwork services");
       // Handlers are attached before the primary service is activated, so its first connect event
       // is not missed.
-      SetupNetworkConnections();
+      if (!_handlersAttached)
+      {
+        SetupNetworkConnections();
+        _handlersAttached = true;
+      }
+
       EnableConnections();
     }
   }
@@ -674,7 +680,7 @@ public partial class MainWindowViewModel : ITestController,
   private void OnDisconnectEventNotification(object? sender, EventArgs e)
   {
     NetmanNotificationIsWorking = false;
-    Logger.LogWarning("NotificationService: {reason}", this.WelvalixService.SecondaryService.Active ? "Lost connection while active" : "Disconnected");
+    Logger.LogWarning("NotificationService: {reason}", this.WelvalixService.NotificationService.Active ? "Lost connection while active" : "Disconnected");
   }
 
   /// <summary>
