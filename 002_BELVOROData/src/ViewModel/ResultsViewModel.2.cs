@@ -95,7 +95,9 @@ namespace BELVORO.Data.ViewModel
             return !string.IsNullOrEmpty(TestController.ResultsFileName);
         }
 
-        private async void Export(string filePath)
+        private async void Export(string filePath) => await ExportAsync(filePath);
+
+        private async Task ExportAsync(string filePath)
         {
             try
             {
@@ -165,7 +167,7 @@ namespace BELVORO.Data.ViewModel
 
             Logger.LogInformation("Export PDF to {PdfFile}", filePathName);
 
-            Export(filePathName);
+            await ExportAsync(filePathName);
 
             if (OperatingSystem.IsAndroid())
             {
