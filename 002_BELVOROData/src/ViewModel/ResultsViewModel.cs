@@ -133,10 +133,10 @@ namespace BELVORO.Data.ViewModel
         private bool CanCreatePdf() => !string.IsNullOrEmpty(TestController.ResultsFileName);
 
         /// <summary>
-        /// Runs as async void, so callers cannot await it. Every failure is caught here and shown
+        /// Returns a task that callers can await. Every failure is caught here and shown
         /// to the user instead of propagating.
         /// </summary>
-        private async void SaveAndTrySetResultsFilePath(string filePath)
+        private async Task SaveAndTrySetResultsFilePath(string filePath)
         {
             Logger.LogDebug("ExportPdf");
             try
@@ -205,9 +205,8 @@ namespace BELVORO.Data.ViewModel
                 return;
             }
             Logger.LogInformation("Export PDF to {PdfFile}", resultsFilePath);
-            // Not awaited, so the Android copy below continues straight after the PDF export has
-            // started.
-            SaveAndTrySetResultsFilePath(resultsFilePath);
+            // Awaited, so the Android copy below runs only after the PDF export has finished.
+            await SaveAndTrySetResultsFilePath(resultsFilePath);
             // On every platform except Android, export ends here.
             if (!OperatingSystem.IsAndroid()) return;
             var isCopyError = false; // Android: Copy pdf to documents folder
