@@ -432,8 +432,6 @@ public partial class SettingsViewModel
             LastInternetAccess = DateTime.Now;
             if (info.Updated)
             {
-                DatabaseVersion = info.Version;
-                DatabaseCreated = info.Created.ToShortDateString();
                 if (info.LocalFile is not null && LoadDatabase(info.LocalFile))
                 {
                     DatabaseUpdateResult = ResourceLoader.GetString("DatabaseUpdated");
@@ -441,6 +439,10 @@ public partial class SettingsViewModel
                     DatabaseCreated = info.Created.ToShortDateString();
                     m_Save = true;
                     EventAggregator.Publish(new DatabaseHasChangedEvent(info));
+                }
+                else
+                {
+                    DatabaseUpdateResult = ResourceLoader.GetString("DatabaseErrorSupport");
                 }
             }
             else if (info.LastStatus is not null)
