@@ -486,10 +486,6 @@ namespace BELVORO.Data.ViewModel
                 LastInternetAccess = DateTime.Now;
                 if (info.Updated)
                 {
-                    // Set before the file load is tried, so they change even when LocalFile is
-                    // null or loading fails.
-                    DatabaseVersion = info.Version;
-                    DatabaseCreated = info.Created.ToShortDateString();
                     if (info.LocalFile != null)
                     {
                         // Only a successful load announces the new database, marks the settings
