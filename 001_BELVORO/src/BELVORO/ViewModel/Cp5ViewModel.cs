@@ -153,7 +153,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
     private void CheckIsFinished() {
         _logger?.LogDebug("CheckIsFinished in state {Phase}", Phase);
         // Forcing Finished means any later Process call, such as one from a late notification, lands
-        // in the Finished case and runs this method again.
+        // in the Finished case, which runs this method only while the run is still going.
         _phase = ConnectionEstablishmentState.Finished;
 
         IsRunning = false;
@@ -396,7 +396,9 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                     WelvalixService.PrimaryService.Active = true;
                 }
 
-                CheckIsFinished();
+                if (IsRunning) {
+                    CheckIsFinished();
+                }
                 break;
         }
 

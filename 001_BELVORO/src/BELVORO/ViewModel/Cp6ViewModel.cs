@@ -719,8 +719,12 @@ namespace BELVORO.ViewModel
                 case RouterChangeState.Finished:
 
                     // Re-enables the primary service if the run ended before WaitingForDutChange
-                    // restored it.
-                    StopChecking();
+                    // restored it. The run itself is finished only once.
+                    if (IsRunning)
+                    {
+                        StopChecking();
+                    }
+
                     if (WelvalixService.PrimaryService.Active)
                     {
                         break;
