@@ -172,12 +172,13 @@ public class Cp1Controller
     }
 
     /// <summary>
-    /// Sends the stop command only if a phase is running. The phase, the counters and the timer are
-    /// left as they are.
+    /// Stops the timer, so no timeout ends or continues the aborted test, and sends the stop command
+    /// only if a phase is running. The phase and the counters are left as they are.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Abort()
     {
+        timer.Stop();
         if (IsRunning)
         {
             Stop();
