@@ -121,15 +121,14 @@ namespace BELVORO.Data.ViewModel
 
         public void Reset()
         {
-            // These backing fields are written directly, so clearing them raises no change
-            // notification and does not run SetIsValid.
-            invalidLabel = string.Empty;
-            guidelineVersionConfirmation = false;
-            manufacturerConfirmation = false;
-            maxResolutionConfirmation = false;
-            modelConfirmation = false;
-            productVersionConfirmation = false;
-            typeConfirmation = false;
+            // Cleared through their properties, so the bound confirmation boxes are cleared too.
+            InvalidLabel = string.Empty;
+            GuidelineVersionConfirmation = false;
+            ManufacturerConfirmation = false;
+            MaxResolutionConfirmation = false;
+            ModelConfirmation = false;
+            ProductVersionConfirmation = false;
+            TypeConfirmation = false;
             IsValid = false;
             // Setting TypeLabel runs SetIsValid and publishes the change event while later fields
             // still hold old values; the empty label makes TypeLabelIsValid false, so IsValid
