@@ -636,6 +636,7 @@ namespace BELVORO.Data.ViewModel
             if (dut != null && dut.IsOldImplementationAccepted && !dut.IsPlateTester)
             {
                 PostProcessPacket(false, null);
+                return;
             }
             else
             {
@@ -649,8 +650,7 @@ namespace BELVORO.Data.ViewModel
                 ShowTotalResult = false;
             }
 
-            // Published on both paths, so listeners hear of the end even when PostProcessPacket
-            // has already published its own event.
+            // PostProcessPacket has published its own event; this one ends the other path.
             EventAggregator.Publish(new CheckpointFinishedEvent(ResourceLoader.GetString("Checkpoint2"),
                 Result?.Passed ?? false,
                 DateTime.Now));
