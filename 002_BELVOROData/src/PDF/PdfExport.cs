@@ -122,6 +122,7 @@ namespace BELVORO.Data.PDF
                 graphics.DrawImage(image, MarginX, m_OffsetY, m_PageWidth - 80, HeightImage);
                 m_OffsetY += HeightImage + HeightHeaderText;
                 image.Dispose();
+            }
                 #endregion
 
                 #region Horizontal images
@@ -137,6 +138,7 @@ namespace BELVORO.Data.PDF
                     graphics.DrawString(chartsHorizontal[0].Title, m_FontHeader, PdfBrushes.Black, MarginX, m_OffsetY);
                     m_OffsetY += HeightHeaderText;
 
+                    PdfBitmap image;
                     using (var stream = File.OpenRead(fileName))
                     {
                         image = new PdfBitmap(stream);
@@ -146,7 +148,6 @@ namespace BELVORO.Data.PDF
                     image.Dispose();
                 } 
                 #endregion
-            }
 
         }
 
@@ -436,7 +437,7 @@ namespace BELVORO.Data.PDF
 
             if (!string.IsNullOrEmpty(notes))
             {
-                var s = notes.Split('\r');
+                var s = notes.Replace("\r\n", "\r").Split('\r');
 
                 if (s.Length == 1)
                 {
@@ -459,7 +460,8 @@ namespace BELVORO.Data.PDF
                         }
 
                         list.Add(i.Substring(0, index));
-                        i = i.Substring(index + 1, i.Length - (index + 1));
+                        // A break at a space drops the space; a forced break keeps every character.
+                        i = i[index] == ' ' ? i.Substring(index + 1) : i.Substring(index);
                     }
 
                     list.Add(i);
