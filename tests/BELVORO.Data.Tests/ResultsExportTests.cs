@@ -106,6 +106,22 @@ public class ResultsExportTests
         Assert.True(job.Controller.ResultsExported);
     }
 
+    // Checkpoint 3's chart is drawn without checkpoint 2's, and a note line broken inside a long word keeps every
+    // character.
+    [Fact]
+    public async Task Checkpoint3ChartAloneAndALongNoteWordAreKept()
+    {
+        var job = new ExportJob();
+        File.Delete(Path.Combine(job.Infrastructure.AppDataDirectory, "chart2.png"));
+        job.Results.Notes = new string('#', 120);
+        job.Results.IncludeCharts = true;
+
+        using var pdf = await job.Export();
+
+        Assert.Single(pdf.GetPages().SelectMany(p => p.GetImages()));
+        Assert.Equal(120, pdf.GetPages().Sum(p => p.Text.Count(c => c == '#')));
+    }
+
     // The CMS signature in /Contents, checked against the bytes that /ByteRange names.
     static SignedCms SignedContent(byte[] file)
     {

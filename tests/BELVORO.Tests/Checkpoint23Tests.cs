@@ -49,6 +49,9 @@ public class Checkpoint23Tests
         // The device leaving NETMAN during a run is a connection break, and the DUT counts as gone.
         rig.Device.RunSeconds = 0;
         cp2.StartCommand.Execute(null);
+        // A new run starts unanswered: the last run's answer is not turned into a failing one.
+        Assert.DoesNotContain(cp2.Result.Items, i => i.Description == "DisplayedValuesAreNotPlausible");
+        Assert.False(cp2.ShowTotalResult);
         Assert.True(ui.RunUntil(() => cp2.DataList1.Packets.Count > 0));
         rig.Device.Online = false;
         Assert.True(ui.RunUntil(() => cp2.Result.Items.Any(i => i is { Description: "ConnectionBreak", Valid: false })));
@@ -143,9 +146,9 @@ public class Checkpoint23Tests
         Assert.Equal(["ResolutionMaxValue", "EPBAccepted"], cp3.Result.Items.Select(i => i.Description));
         Assert.True(cp3.Passed);
 
-        // With brake force in the last packet a stop before packet 0 fails instead.
+        // With brake force in the last packet, on either wheel, a stop before packet 0 fails instead.
         cp3.StartCommand.Execute(null);
-        cp3.HandlePrimaryReceive(Packet(1, "BRAKE_PLATE"));
+        cp3.HandlePrimaryReceive(Packet(1, "BRAKE_PLATE", right: 0));
         cp3.StopCommand.Execute(null);
         Assert.False(cp3.ShowEPB);
         Assert.Contains(cp3.Result.Items, i => i is { Description: "NoPacket0StoppedManually", Valid: false });
@@ -164,11 +167,11 @@ public class Checkpoint23Tests
 
     private static AwnSend Send(string xml) => new("DUT1", AwnReferenceId.Livestream, xml);
 
-    private static AwnSend Packet(int no, string type = "BRAKE", double brake = 3500, bool slip = true, string speed = "4.5", string version = "1.2")
+    private static AwnSend Packet(int no, string type = "BRAKE", double brake = 3500, bool slip = true, string speed = "4.5", string version = "1.2", double? right = null)
     {
-        string Wheel(string side) => $"<{side}><brakeforce>{brake}</brakeforce>{(slip ? "<slip>12</slip>" : "")}<speed>{speed}</speed><wheel_weight>3200</wheel_weight></{side}>";
+        string Wheel(string side, double force) => $"<{side}><brakeforce>{force}</brakeforce>{(slip ? "<slip>12</slip>" : "")}<speed>{speed}</speed><wheel_weight>3200</wheel_weight></{side}>";
         return Send($"<livestream version=\"{version}\"><data><no>{no}</no><type>{type}</type><axle>0</axle>" +
                     $"<time>{DateTime.Now:yyyy-MM-ddTHH:mm:ss}</time><equipment><manufacturer>Stand-in</manufacturer><model>SIM-1</model>" +
-                    $"<version>1.0</version></equipment><axle_weight>6350</axle_weight><pedalforce>450</pedalforce>{Wheel("left")}{Wheel("right")}</data></livestream>");
+                    $"<version>1.0</version></equipment><axle_weight>6350</axle_weight><pedalforce>450</pedalforce>{Wheel("left", brake)}{Wheel("right", right ?? brake)}</data></livestream>");
     }
 }

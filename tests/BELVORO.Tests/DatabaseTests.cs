@@ -92,6 +92,13 @@ public class DatabaseTests
         settings.Update();
         await Poll.Until(() => settings.DatabaseUpdateResult == "Error Status=500 (InternalServerError)");
         Assert.Equal(4, settings.DatabaseVersion);
+        // A downloaded database that fails to load is reported, and the settings keep the loaded version.
+        server.BlobStatus = HttpStatusCode.OK;
+        server.Csv = Csv.Replace("01.03.2015;DEKRA", "31.02.2015;DEKRA");
+        settings.Update();
+        await Poll.Until(() => settings.DatabaseUpdateResult == "DatabaseErrorSupport");
+        await Task.Delay(300);
+        Assert.Equal(4, settings.DatabaseVersion);
 
         server.Dispose();
         settings.Update();
@@ -169,6 +176,15 @@ public class DatabaseTests
             cp1.SelectedDevice = "DUT2";
             Assert.True(dut is { DLoc: "DUT2", ManufacturerIsValid: true, ModelIsValid: false, TypeIsValid: false, ProductVersionIsValid: false });
             Assert.Equal(["TypeLabelNotListed"], cp1.TypeLabels);
+
+            // After a database change the same device is checked again: rows of its model that name another
+            // service type leave its type invalid.
+            cp1.SelectedDevice = "DUT1";
+            Assert.True(ui.RunUntil(() => dut is { DLoc: "DUT1", TypeIsValid: true }));
+            File.WriteAllBytes(file, Blob(Csv.Replace("Rollerbrake;", "PlateBrake4;")));
+            Assert.True(rig.Services.GetRequiredService<IDatabaseAccess>().LoadDataFromFile(file));
+            rig.Services.GetRequiredService<IEventAggregator>().Publish(new DatabaseHasChangedEvent(new DatabaseInfo()));
+            Assert.True(ui.RunUntil(() => dut is { DLoc: "DUT1", ModelIsValid: true, TypeIsValid: false }));
         }
         finally
         {
@@ -216,6 +232,7 @@ internal sealed class DownloadServer : IDisposable
     public HttpStatusCode InfoStatus { get; set; } = HttpStatusCode.OK;
     public HttpStatusCode BlobStatus { get; set; } = HttpStatusCode.OK;
     public int BlobDownloads { get; private set; }
+    public string Csv { get; set; } = DatabaseTests.Csv;
 
     public void Info(int version) =>
         _info = $$"""{"version":{{version}},"url":"{{Prefix}}db.blob","created":"2024-05-01T00:00:00","status":null}""";
@@ -234,7 +251,7 @@ internal sealed class DownloadServer : IDisposable
                 return;
             }
             var blob = context.Request.Url!.AbsolutePath == "/db.blob";
-            var body = blob ? DatabaseTests.Blob(DatabaseTests.Csv) : Encoding.UTF8.GetBytes(_info);
+            var body = blob ? DatabaseTests.Blob(Csv) : Encoding.UTF8.GetBytes(_info);
             BlobDownloads += blob ? 1 : 0;
             context.Response.StatusCode = (int)(blob ? BlobStatus : InfoStatus);
             await context.Response.OutputStream.WriteAsync(body);
