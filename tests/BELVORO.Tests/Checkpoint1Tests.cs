@@ -73,6 +73,7 @@ public class Checkpoint1Tests
         using var guideline = new LiveRig(ui, d => d.GuidelineVersion = "01.3");
         using var error = new LiveRig(ui, d => d.ErrorValue = -10);
         using var plate = new LiveRig(ui, d => (d.ServiceType, d.Model, d.ProductVersion) = (DutType.PlateBrake4, "PLT-2", "2.1"));
+        using var aborted = new LiveRig(ui);
         var file = Path.Combine(plate.Services.GetRequiredService<IInfrastructure>().AppDataDirectory, "database-1.blob");
         File.WriteAllBytes(file, DatabaseTests.Blob(DatabaseTests.Csv));
         Assert.True(plate.Services.GetRequiredService<IDatabaseAccess>().LoadDataFromFile(file));
@@ -88,6 +89,10 @@ public class Checkpoint1Tests
             Assert.True(cp1.StartProtocolTestCommand.CanExecute(null));
             cp1.StartProtocolTestCommand.Execute(null);
         }
+        // A test deleted while it runs stays ended: no timeout of its phase goes on with it or finishes it.
+        var cp1Aborted = aborted.AttachCp1(ui);
+        cp1Aborted.StartProtocolTestCommand.Execute(null);
+        cp1Aborted.DeleteRestartCommand.Execute(null);
         Assert.True(ui.RunUntil(() => runs.All(r => r.Cp1.ShowTotalResult), 60000));
 
         // Every phase of the conforming device passes, the checkpoint result takes slot 0 and the identification
@@ -129,6 +134,9 @@ public class Checkpoint1Tests
 
         // The 4-wheel plate tester passes every phase, the error phase with its one reply.
         Assert.True(cp1Plate.ProtocolPassed, string.Join("; ", cp1Plate.Result!.Items.Where(i => !i.Valid).Select(i => $"{i.Title}: {i.Description}")));
+
+        Assert.False(cp1Aborted.ShowTotalResult);
+        Assert.Empty(cp1Aborted.Result!.Items);
     }
 
     private static readonly List<string> Expected = ["StartStopWorking", "TimeStampValid", "ResTestOK", "MaxResOkError",
