@@ -23,7 +23,7 @@ namespace BELVORO.Maps;
 /// that type's hidden constructors unless other kept code still uses them. These attributes only
 /// matter when trimming is on and change nothing in an untrimmed build.
 /// </summary>
-internal static class ProducerProccesorMap
+internal static class WebView2ConstructorRoots
 {
     /// <summary>  
     /// Runs at module initialization and keeps the non-public constructors of the WebView2 types.  
@@ -98,7 +98,7 @@ internal static class ProducerProccesorMap
     [DynamicDependency(DynamicallyAccessedMemberTypes.NonPublicConstructors, typeof(CoreWebView2DevToolsProtocolEventReceiver))]
     [DynamicDependency(DynamicallyAccessedMemberTypes.NonPublicConstructors, typeof(CoreWebView2CustomSchemeRegistration))]
     [DynamicDependency(DynamicallyAccessedMemberTypes.NonPublicConstructors, typeof(CoreWebView2DOMContentLoadedEventArgs))]
-    public static void PrepareSpecification()
+    public static void KeepNonPublicConstructors()
     {
     }
 }
