@@ -62,8 +62,7 @@ namespace BELVORO.Data.PDF
 
         public PdfExport(PdfExportArgs pdfExportArgs)
         {
-            var playgroundPageSize = PdfPageSize.A4;
-            m_PageHeight = playgroundPageSize.Height;
+            m_PageHeight = PdfPageSize.A4.Height;
             m_PageWidth = PdfPageSize.A4.Width;
             SyncfusionLicenseProvider.RegisterLicense(
                 "YOUR-SYNCFUSION-LICENSE-KEY");
