@@ -100,6 +100,8 @@ namespace BELVORO.Data.PDF
             var chartsVertical = results.Where(r => r.Title.StartsWith("2")).ToArray();
             var chartsHorizontal = results.Where(r => r.Title.StartsWith("3")).ToArray();
 
+            PdfBitmap image;
+
             #region
 
             if (ChartExist(imageFolder, 2, out var fileName))
@@ -113,7 +115,6 @@ namespace BELVORO.Data.PDF
                 graphics.DrawString(chartsVertical[0].Title, m_FontHeader, PdfBrushes.Black, MarginX, m_OffsetY);
                 m_OffsetY += HeightHeaderText;
 
-                PdfBitmap image;
                 using (var stream = File.OpenRead(fileName))
                 {
                     image = new PdfBitmap(stream);
@@ -122,31 +123,30 @@ namespace BELVORO.Data.PDF
                 m_OffsetY += HeightImage + HeightHeaderText;
                 image.Dispose();
             }
-                #endregion
+            #endregion
 
-                #region Horizontal images
+            #region Horizontal images
 
-                if (ChartExist(imageFolder, 3, out fileName))
+            if (ChartExist(imageFolder, 3, out fileName))
+            {
+                if (m_OffsetY + HeightHeaderText + HeightImage + MarginY > m_PageHeight)
                 {
-                    if (m_OffsetY + HeightHeaderText + HeightImage + MarginY > m_PageHeight)
-                    {
-                        graphics = CreateNewPageGraphics();
-                    }
+                    graphics = CreateNewPageGraphics();
+                }
 
-                    graphics.DrawRectangle(m_BrushGray, new RectangleF(new PointF(MarginX, m_OffsetY), new SizeF(m_PageWidth - 80, HeightHeaderBackground)));
-                    graphics.DrawString(chartsHorizontal[0].Title, m_FontHeader, PdfBrushes.Black, MarginX, m_OffsetY);
-                    m_OffsetY += HeightHeaderText;
+                graphics.DrawRectangle(m_BrushGray, new RectangleF(new PointF(MarginX, m_OffsetY), new SizeF(m_PageWidth - 80, HeightHeaderBackground)));
+                graphics.DrawString(chartsHorizontal[0].Title, m_FontHeader, PdfBrushes.Black, MarginX, m_OffsetY);
+                m_OffsetY += HeightHeaderText;
 
-                    PdfBitmap image;
-                    using (var stream = File.OpenRead(fileName))
-                    {
-                        image = new PdfBitmap(stream);
-                    }
-                    graphics.DrawImage(image, MarginX, m_OffsetY, m_PageWidth - 80, HeightImage);
-                    m_OffsetY += HeightImage + HeightHeaderText;
-                    image.Dispose();
-                } 
-                #endregion
+                using (var stream = File.OpenRead(fileName))
+                {
+                    image = new PdfBitmap(stream);
+                }
+                graphics.DrawImage(image, MarginX, m_OffsetY, m_PageWidth - 80, HeightImage);
+                m_OffsetY += HeightImage + HeightHeaderText;
+                image.Dispose();
+            }
+            #endregion
 
         }
 
