@@ -123,6 +123,10 @@ using Microsoft.UI.Xaml;
             EventAggregator.UnregisterSubscriber(this);
             StopTimer();
             HandleIpcStopSending();
+            if (!WelvalixService.PrimaryService.Active) {
+                Logger?.LogDebug("PrimaryService re-enabled");
+                WelvalixService.PrimaryService.Active = true;
+            }
         }
 
         private void AddCheckpointItem(CheckpointItem item)

@@ -45,8 +45,8 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
 
     private ILogger<Cp4ViewModel>? _logger = null;
     /// <summary>
-    /// Counts Process calls made while waiting for data, both in Connected and in TransmissionRestartPossible; only
-    /// Restart resets it, so waiting in Connected uses up part of the later allowance.
+    /// Counts Process calls made while waiting for data, in Connected and again in TransmissionRestartPossible;
+    /// Restart and Reconnected reset it, so each wait gets the whole allowance.
     /// </summary>
     private int m_ReceiveCountEcho;
     /// <summary>
@@ -114,7 +114,8 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
 
     /// <summary>
     /// The handler slot is cleared only if it still points here, so another handler that took over
-    /// stays installed; unsubscribing, the timer stop and the stop command always run.
+    /// stays installed; unsubscribing, the timer stop and the stop command always run, and a primary
+    /// service that Disconnected switched off is switched back on.
     /// </summary>
     public void Detach() {
         _logger?.LogDebug("called by OnNavigatingFrom");
@@ -128,6 +129,11 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
         EventAggregator.UnregisterSubscriber(this);
         StopTimer();
         DisableDut();
+
+        if (!WelvalixService.PrimaryService.Active) {
+            _logger?.LogDebug("PrimaryService re-enabled");
+            WelvalixService.PrimaryService.Active = true;
+        }
     }
 
     #endregion
@@ -160,6 +166,12 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
 
         StopTimer();
         DisableDut();
+
+        // A run that fails after Disconnected switched the primary service off switches it back on.
+        if (!WelvalixService.PrimaryService.Active) {
+            _logger?.LogDebug("PrimaryService re-enabled");
+            WelvalixService.PrimaryService.Active = true;
+        }
 
         // Passes only when a Result exists and reports Passed; a null Result counts as failed.
         Passed = Result is { Passed: true };
@@ -352,9 +364,11 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                 break;
             case ConnectionEstablishmentState.Reconnected:
                 // Takes two calls: the first reactivates the primary service, the next sees it
-                // active, clears the data flag, sends start and moves on to TransmissionRestartPossible.
+                // active, clears the data flag and the wait counter, sends start and moves on to
+                // TransmissionRestartPossible.
                 if (WelvalixService.PrimaryService.Active) {
                     m_DataReceived = false;
+                    m_ReceiveCountEcho = 0;
                     EnableDut();
                     Phase++;
                 }
@@ -381,7 +395,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                 else {
                     EnableDut();
 
-                    // Same limit and same counter as Connected, which is never reset in between.
+                    // Same limit and counter as Connected; Reconnected reset the counter.
                     if (m_ReceiveCountEcho++ > 5) {
                         ReconnectCountDownText = string.Format(_resourceLoader.GetString("WaitForReconnect"), CountDownUntilReconnect);
                         AddResultItem(new CheckpointItem(_resourceLoader.GetString("ConnectionBreak"), _resourceLoader.GetString("TimeoutAfterStart"), false, false, userRelevant: true));

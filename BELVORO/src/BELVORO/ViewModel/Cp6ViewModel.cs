@@ -196,7 +196,8 @@ namespace BELVORO.ViewModel
 
         /// <summary>
         /// Unsubscribes and stops the timer and the device stream even when another handler is
-        /// currently registered. Only the CheckpointHandler slot is guarded.
+        /// currently registered. Only the CheckpointHandler slot is guarded. A primary service that
+        /// DutDisconnected switched off is switched back on.
         /// </summary>
         public void Detach()
         {
@@ -212,6 +213,13 @@ namespace BELVORO.ViewModel
             EventAggregator.UnregisterSubscriber(this);
             StopTimer();
             StopDut();
+
+            if (!WelvalixService.PrimaryService.Active)
+            {
+                _logger?.LogDebug("PrimaryService re-enabled");
+                WelvalixService.PrimaryService.Address = Device.NetmanAddress;
+                WelvalixService.PrimaryService.Active = true;
+            }
         }
 
         #endregion
@@ -346,8 +354,9 @@ namespace BELVORO.ViewModel
         }
 
         /// <summary>
-        /// Sets Phase to Finished first, then stops the timer and the device stream. Passed is false
-        /// when Result is null or has failed items. The finished event carries that outcome.
+        /// Sets Phase to Finished first, then stops the timer and the device stream, and switches a
+        /// primary service that DutDisconnected switched off back on. Passed is false when Result is
+        /// null or has failed items. The finished event carries that outcome.
         /// </summary>
         private void StopChecking()
         {
@@ -355,6 +364,14 @@ namespace BELVORO.ViewModel
             Phase = RouterChangeState.Finished;
             StopTimer();
             StopDut();
+
+            if (!WelvalixService.PrimaryService.Active)
+            {
+                _logger?.LogDebug("PrimaryService re-enabled");
+                WelvalixService.PrimaryService.Address = Device.NetmanAddress;
+                WelvalixService.PrimaryService.Active = true;
+            }
+
             IsRunning = false;
             var r = Result;
             Passed = r is {Passed: true};
