@@ -129,11 +129,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
         EventAggregator.UnregisterSubscriber(this);
         StopTimer();
         DisableDut();
-
-        if (!WelvalixService.PrimaryService.Active) {
-            _logger?.LogDebug("PrimaryService re-enabled");
-            WelvalixService.PrimaryService.Active = true;
-        }
+        EnablePrimaryService();
     }
 
     #endregion
@@ -168,10 +164,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
         DisableDut();
 
         // A run that fails after Disconnected switched the primary service off switches it back on.
-        if (!WelvalixService.PrimaryService.Active) {
-            _logger?.LogDebug("PrimaryService re-enabled");
-            WelvalixService.PrimaryService.Active = true;
-        }
+        EnablePrimaryService();
 
         // Passes only when a Result exists and reports Passed; a null Result counts as failed.
         Passed = Result is { Passed: true };
@@ -405,10 +398,7 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
                 break;
             case ConnectionEstablishmentState.Finished:
                 // Reactivates the primary service if it is still inactive before finishing.
-                if (!WelvalixService.PrimaryService.Active) {
-                    _logger?.LogDebug("PrimaryService re-enabled");
-                    WelvalixService.PrimaryService.Active = true;
-                }
+                EnablePrimaryService();
 
                 if (IsRunning) {
                     CheckIsFinished();
@@ -463,6 +453,16 @@ public partial class Cp5ViewModel : ViewModelBase, ICheckpointHandler {
 
     #endregion
     #region Utilities
+
+    /// <summary>
+    /// Switches the primary service back on after Disconnected switched it off; does nothing while it is on.
+    /// </summary>
+    private void EnablePrimaryService() {
+        if (!WelvalixService.PrimaryService.Active) {
+            _logger?.LogDebug("PrimaryService re-enabled");
+            WelvalixService.PrimaryService.Active = true;
+        }
+    }
 
     private void StopPrimaryService() {
         // Unlike the Dut commands, this one is sent on the secondary network.

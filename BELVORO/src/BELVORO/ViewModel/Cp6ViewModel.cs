@@ -213,13 +213,7 @@ namespace BELVORO.ViewModel
             EventAggregator.UnregisterSubscriber(this);
             StopTimer();
             StopDut();
-
-            if (!WelvalixService.PrimaryService.Active)
-            {
-                _logger?.LogDebug("PrimaryService re-enabled");
-                WelvalixService.PrimaryService.Address = Device.NetmanAddress;
-                WelvalixService.PrimaryService.Active = true;
-            }
+            EnablePrimaryService();
         }
 
         #endregion
@@ -364,14 +358,7 @@ namespace BELVORO.ViewModel
             Phase = RouterChangeState.Finished;
             StopTimer();
             StopDut();
-
-            if (!WelvalixService.PrimaryService.Active)
-            {
-                _logger?.LogDebug("PrimaryService re-enabled");
-                WelvalixService.PrimaryService.Address = Device.NetmanAddress;
-                WelvalixService.PrimaryService.Active = true;
-            }
-
+            EnablePrimaryService();
             IsRunning = false;
             var r = Result;
             Passed = r is {Passed: true};
@@ -641,14 +628,9 @@ namespace BELVORO.ViewModel
                     }
                     else if (DutIsConnected)
                     {
-                        if (!WelvalixService.PrimaryService.Active)
-                        {
-                            _logger?.LogDebug("PrimaryService re-enabled");
-                            // The primary service is re-pointed at the current NETMAN address
-                            // before being re-enabled.
-                            WelvalixService.PrimaryService.Address = Device.NetmanAddress;
-                            WelvalixService.PrimaryService.Active = true;
-                        }
+                        // The primary service is re-pointed at the current NETMAN address
+                        // before being re-enabled.
+                        EnablePrimaryService();
 
                         // Asks for the active services, so that the Roamingpolicy reply runs
                         // UpdateDut and stores the device's new address for DutChanged.
@@ -742,14 +724,7 @@ namespace BELVORO.ViewModel
                         StopChecking();
                     }
 
-                    if (WelvalixService.PrimaryService.Active)
-                    {
-                        break;
-                    }
-
-                    _logger?.LogDebug("PrimaryService re-enabled after test finished");
-                    WelvalixService.PrimaryService.Address = Device.NetmanAddress;
-                    WelvalixService.PrimaryService.Active = true;
+                    EnablePrimaryService();
                     break;
             }
 
@@ -810,6 +785,22 @@ namespace BELVORO.ViewModel
 
             IAwnSend free = AwnLivestreamController.CreateCommand("dummy", "stop");
             TestController.SendToNetworkOnSecondary(free, true);
+        }
+
+        /// <summary>
+        /// Switches the primary service back on at the current NETMAN address after DutDisconnected
+        /// switched it off. Does nothing while it is on.
+        /// </summary>
+        private void EnablePrimaryService()
+        {
+            if (WelvalixService.PrimaryService.Active)
+            {
+                return;
+            }
+
+            _logger?.LogDebug("PrimaryService re-enabled");
+            WelvalixService.PrimaryService.Address = Device.NetmanAddress;
+            WelvalixService.PrimaryService.Active = true;
         }
 
         private void StopPrimaryLivestream()
