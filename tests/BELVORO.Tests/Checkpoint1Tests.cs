@@ -1,5 +1,6 @@
 using BELVORO.Data.Enums;
 using BELVORO.Data.Interfaces;
+using BELVORO.Data.LiveStream;
 using BELVORO.Data.Model;
 using BELVORO.Data.Tests;
 using BELVORO.Data.ViewModel;
@@ -93,6 +94,10 @@ public class Checkpoint1Tests
         var cp1Aborted = aborted.AttachCp1(ui);
         cp1Aborted.StartProtocolTestCommand.Execute(null);
         cp1Aborted.DeleteRestartCommand.Execute(null);
+        // Packets that reach it after the delete, here from a stream started before the device is found again, are no
+        // findings of the test.
+        var abortedPrimary = aborted.Services.GetRequiredService<IWelvalixService>().PrimaryService;
+        abortedPrimary.Send(new AwnLivestreamController().CreateCommand(aborted.Device.DLoc, "start", false, abortedPrimary.DLoc, 20), true);
         Assert.True(ui.RunUntil(() => runs.All(r => r.Cp1.ShowTotalResult), 60000));
 
         // Every phase of the conforming device passes, the checkpoint result takes slot 0 and the identification

@@ -84,6 +84,7 @@ public class Cp1Controller
     {
         _timer.Stop();
         if (IsRunning) StopLivestream();
+        _dut = null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -173,7 +173,8 @@ public class Cp1Controller
 
     /// <summary>
     /// Stops the timer, so no timeout ends or continues the aborted test, and sends the stop command
-    /// only if a phase is running. The phase and the counters are left as they are.
+    /// only if a phase is running. Dropping dut makes HandleReceive and HandleReceive2 ignore the
+    /// packets that still arrive. The phase and the counters are left as they are.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Abort()
@@ -183,6 +184,7 @@ public class Cp1Controller
         {
             Stop();
         }
+        dut = null;
     }
 
     /// <summary>
