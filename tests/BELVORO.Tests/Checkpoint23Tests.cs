@@ -25,7 +25,8 @@ public class Checkpoint23Tests
         var cp2 = rig.Services.GetRequiredService<Cp2ViewModel>();
         cp2.Attach();
         cp2.StartCommand.Execute(null);
-        Assert.True(ui.RunUntil(() => cp2.ShowTotalResult));
+        // The run ends with packet 0 on the first axle; the second axle's packet 0 follows it.
+        Assert.True(ui.RunUntil(() => cp2.ShowTotalResult && cp2.DataList2.Packets.Any(p => p.Data!.No == 0)));
 
         // Started at the maximum resolution with the validator's primary link as the target; the axles go to their
         // charts; packet 0 ends the run with the completeness check, and the plausible question opens.
